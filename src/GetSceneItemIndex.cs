@@ -1,0 +1,10 @@
+using UnityEngine;
+using Mirror;
+
+public class GetSceneItemIndex : NetworkBehaviour
+{
+    [SerializeField]
+    [SyncVar]
+    public string Scene_ItemIndex;
+
+}

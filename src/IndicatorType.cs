@@ -1,0 +1,5 @@
+public enum IndicatorType
+{ 
+    BOX,
+    ARROW
+}

@@ -1,0 +1,47 @@
+/*
+ * Gives the minimap's usable radius as the smaller half-extent of its RectTransform, the largest
+ * circle that fits inside. It measures from the pivot, so it assumes a centered pivot.
+ */
+using UnityEngine;
+using UnityEngine.UI;
+
+[AddComponentMenu("MiniMap/Inner map")]
+[RequireComponent(typeof(Image))]
+public class InnerMap : MonoBehaviour
+{
+
+    private RectTransform _innerMapRect;
+    public RectTransform InnerMapRect
+    {
+        get
+        {
+            if (!_innerMapRect)
+            {
+                _innerMapRect = GetComponent<RectTransform>();
+            }
+
+            return _innerMapRect;
+        }
+    }
+
+    public float getMapRadius()
+    {
+        Vector3[] v = new Vector3[4];
+
+        InnerMapRect.GetLocalCorners(v);
+
+        float rc;
+
+        // A 200×100 rect has corner (-100,-50), so the radius is 50.
+        if (Mathf.Abs(v[0].x) < Mathf.Abs(v[0].y))
+        {
+            rc = Mathf.Abs(v[0].x);
+        }
+        else
+        {
+            rc = Mathf.Abs(v[0].y);
+        }
+
+        return rc;
+    }
+}

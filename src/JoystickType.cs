@@ -1,0 +1,6 @@
+public enum JoystickType
+{
+    Fixed,
+    Floating,
+    Dynamic
+}

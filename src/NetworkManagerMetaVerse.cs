@@ -1,0 +1,7 @@
+using Mirror;
+using UnityEngine;
+
+public class NetworkManagerMetaVerse : NetworkManager
+{
+
+}

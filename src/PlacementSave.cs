@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class PlacementSave : MonoBehaviour
+{
+    void Start()
+    {
+      
+    }
+
+    void Update()
+    {
+        
+    }
+}

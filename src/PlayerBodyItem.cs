@@ -1,0 +1,6 @@
+[System.Serializable]
+public struct PlayerBodyItem
+{
+    public UnityEngine.Material[] itemMaterials;
+    public UnityEngine.SkinnedMeshRenderer itemSkinnedRenderer;
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public struct PlayerHairItem
+{
+    public UnityEngine.GameObject[] itemPrefabs;
+}

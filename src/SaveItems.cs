@@ -1,0 +1,6 @@
+[System.Serializable]
+public struct SaveItems
+{
+    public string ItemKey;
+    public int purchased;
+}
