@@ -11,7 +11,6 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.Networking;
-using DomoWear;
 
 public class AvatarManager : MonoBehaviour
 {

@@ -27,29 +27,3 @@ public class Buy1155
         data.currency= 2;
     }
 }
-
-[System.Serializable]
-public class buy1155Data
-{
-    //common one
-    public string tokenId;
-    public string owner;
-    public string creator;
-    //different
-    public string quantity;
-    public string totalQuantity;
-    //common
-    public string nft;
-
-    //signature
-    public string signature;
-
-   public string amount;   
-   public string percent;
-   public string royalty;
-   public string encodeKey;
-   public string nonce;
-
-   public string erc20token;
-   public int currency;
-}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using static SimpleNFTShop;
 
 public class buy1155Data
 {

@@ -94,6 +94,7 @@ public class ChatMenuUI : NetworkBehaviour
     [Command(requiresAuthority = false)]
     public void Update_Connections_Dictionary(NetworkConnectionToClient sender = null)
     {
+        sender ??= NetworkServer.localConnection;
         
         if (!connNames.ContainsKey(sender))
         {
@@ -106,6 +107,7 @@ public class ChatMenuUI : NetworkBehaviour
     [Command(requiresAuthority = false)]
     void CmdSend(string message, NetworkConnectionToClient sender = null)
     {
+        sender ??= NetworkServer.localConnection;
         
         if (!connNames.ContainsKey(sender))
         {
@@ -119,6 +121,7 @@ public class ChatMenuUI : NetworkBehaviour
     [Command(requiresAuthority = false)]
     void CmdSend_Message_Individually(string message, string TitleofOtherclient,NetworkConnectionToClient sender = null)
     {
+        sender ??= NetworkServer.localConnection;
         
         
 
@@ -223,11 +226,11 @@ public class ChatMenuUI : NetworkBehaviour
         
         if(RoomsList==null)
         {
-            Rooms r = new Rooms();
-            r.SenderConn = SenderConn;
-            r.ReceiverConn = ReceiverConn;
-            r.Chat.Add(message);
-            RoomsList.Add(r);
+            Rooms room = new Rooms();
+            room.SenderConn = SenderConn;
+            room.ReceiverConn = ReceiverConn;
+            room.Chat.Add(message);
+            RoomsList.Add(room);
 
             int index = RoomsList.Count - 1;
             Debug.Log("CAppemd<essage1" );
@@ -279,6 +282,7 @@ public class ChatMenuUI : NetworkBehaviour
     [Command(requiresAuthority = false)]
     public void CmdGetChatHistory(List<string> mesagelist, NetworkConnectionToClient sender = null)
     {
+        sender ??= NetworkServer.localConnection;
         if (ListofChatHistory != null)
         {
             string connectionMessage = "New Player named : " + EscapeRichText(sender.identity.GetComponent<PlayerNameInput>().playerName) + " has been Joined";
@@ -298,6 +302,7 @@ public class ChatMenuUI : NetworkBehaviour
     [TargetRpc]
     void Update_IndexOfClient(NetworkConnection target, int index)
     {
+        if (target.connectionId != NetworkConnection.LocalConnectionId) return;
         IndexOfClient = index;
     }
 
@@ -431,6 +436,7 @@ public class ChatMenuUI : NetworkBehaviour
     [TargetRpc]
     void ShowOnClient_Individually(NetworkConnection target, List<string> Chat,string NameOfSender)
     {
+        if (target.connectionId != NetworkConnection.LocalConnectionId) return;
 
         Debug.LogError("entered here 1");
 
@@ -527,7 +533,7 @@ public class ChatMenuUI : NetworkBehaviour
     [Server]
     public void HandleLeaveClient(NetworkConnectionToClient sender = null)
     {
-        if (ListofChatHistory != null)
+        if (ListofChatHistory != null && sender.identity != null)
         {
            
             string connectionMessage = EscapeRichText(sender.identity.GetComponent<PlayerNameInput>().playerName)+ " leave the conversation";
@@ -618,6 +624,7 @@ public class ChatMenuUI : NetworkBehaviour
     [Command(requiresAuthority = false)]
     public void GetIndividual_ChatHistory(string ReceiverName,NetworkConnectionToClient sender = null)
     {
+        sender ??= NetworkServer.localConnection;
         if (connNames.ContainsValue(ReceiverName) && connNames.ContainsKey(sender))
         {
             NetworkConnectionToClient ReceiverConn = GetKey(connNames, ReceiverName);
@@ -637,6 +644,7 @@ public class ChatMenuUI : NetworkBehaviour
     [TargetRpc]
     public void UpdateChatHistory_ClientSide(NetworkConnection Target, List<string> ChatHistory, string ReceiverName)
     {
+        if (Target.connectionId != NetworkConnection.LocalConnectionId) return;
         
         
         if (ParentofSpawningChatBoxIndividual.transform.GetChild(0)?.GetComponent<CustomizeChatBoxManager>().TitleofClient.text == ReceiverName)

@@ -1,13 +1,9 @@
 using Mirror;
-using Mirror.Examples.Basic;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UnityEngine.Windows;
-using UnityEngine.Video;
-using Ara;
 using TMPro;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
@@ -44,9 +40,11 @@ public class CustomCharacterController : NetworkBehaviour
 
     //Sync Variables
     [SyncVar] public string PlayerWalledAddresFromServer;
+    public string NetworkPlayerWalledAddresFromServer { get { return PlayerWalledAddresFromServer; } set { PlayerWalledAddresFromServer = value; } }
     public GameObject cutsceneCamera;
     [SyncVar]
     public Player player;
+    public Player Networkplayer { get { return player; } set { player = value; } }
     SelectedMovie selectedMovie;
     public bool canSendtoServer;
 

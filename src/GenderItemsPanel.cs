@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using MegaPiguDLL;
 using UnityEngine.EventSystems;
 
 public class GenderItemsPanel : MonoBehaviour

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using MegaPiguDLL;
 using UnityEngine.SceneManagement;
 
 public class ItemPurchaseScreen : MonoBehaviour

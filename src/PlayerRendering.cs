@@ -38,6 +38,7 @@ public class PlayerRendering : NetworkBehaviour
     [Command]
     void CmdVideoTextureUpdate(byte[] data, NetworkConnectionToClient sender = null)
     {
+        sender ??= NetworkServer.localConnection;
         SendingDataToAllClients(data, sender);
     }
 
@@ -94,6 +95,7 @@ public class PlayerRendering : NetworkBehaviour
     [Command]
     void WebCamDisableCommand(NetworkConnectionToClient sender = null)
     {
+        sender ??= NetworkServer.localConnection;
         SendingDataToAllClients(sender);
     }
 

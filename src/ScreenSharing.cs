@@ -92,6 +92,7 @@ public class ScreenSharing : NetworkBehaviour
     [Command]
     void CmdVideoTextureUpdate(byte[] data, NetworkConnectionToClient sender = null)
     {
+        sender ??= NetworkServer.localConnection;
         SendingDataToAllClients(data, sender);
     }
 

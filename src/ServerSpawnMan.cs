@@ -22,6 +22,7 @@ public class ServerSpawnMan : NetworkBehaviour
     [Command(requiresAuthority = false)] // cannot be RequireAuthority..
     public void Sitting_Clear(NetworkConnectionToClient sender = null)
     {
+        sender ??= NetworkServer.localConnection;
         foreach (NetworkConnectionToClient otherConnection in NetworkServer.connections.Values)
         {
             NetworkIdentity otherIdentity = otherConnection.identity;
@@ -37,6 +38,7 @@ public class ServerSpawnMan : NetworkBehaviour
     [Command(requiresAuthority = false)] // cannot be RequireAuthority..
     public void Adding_SeatNameOnServer(string NameOfScene_Chair, NetworkConnectionToClient sender = null)
     {
+        sender ??= NetworkServer.localConnection;
         foreach (NetworkConnectionToClient otherConnection in NetworkServer.connections.Values)
         {
             NetworkIdentity otherIdentity = otherConnection.identity;
@@ -51,6 +53,7 @@ public class ServerSpawnMan : NetworkBehaviour
     [Command(requiresAuthority = false)] // cannot be RequireAuthority..
     public void CmdCheckSittingPositionOccupiedorNot(int valforsit, int counterfordouble, string TagofItem, string[] NameforSearching, NetworkConnectionToClient sender = null)
     {
+        sender ??= NetworkServer.localConnection;
         counterfordouble = 0;
         valforsit = 0;
         DoubleString = "";
@@ -119,6 +122,7 @@ public class ServerSpawnMan : NetworkBehaviour
     [TargetRpc] // This Rpc Can be Only Called From Server and Executed on Target Client
     public void SetValueOnClient(NetworkConnection sender, int ValueForSitting, int Bool_TruFal)
     {
+        if (sender.connectionId != NetworkConnection.LocalConnectionId) return;
         if (Bool_TruFal == 1)
         {
             PlayerRaycasting.instance.issittingbol = true;

@@ -7,7 +7,6 @@
  * flies; 5 s later the screen fades again; another 1.3 s later the player is released at the
  * destination, about 7.6 s in all.
  */
-using StarterAssets;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

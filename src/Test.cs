@@ -8,7 +8,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Networking;
 using System.Text;
-using Domo;
 
 public class Test : MonoBehaviour
 {

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+using Mirror;
+
+public class Rooms
+{
+    public NetworkConnectionToClient SenderConn;
+    public NetworkConnectionToClient ReceiverConn;
+    public List<string> Chat = new List<string>();
+}

@@ -1,0 +1,133 @@
+// Stand-in for the game's web backend and the chain: a small HTTP server on loopback that answers
+// the requests the scripts send, serving seed data from the JSON files in data/ and keeping what is
+// posted for the run. Images are blank placeholder PNGs. "{api}" in seed data becomes this server's URL.
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Web;
+using Newtonsoft.Json.Linq;
+
+namespace Backend
+{
+    public sealed partial class Server : IDisposable
+    {
+        readonly HttpListener listener = new HttpListener();
+        readonly string dataDir;
+        readonly Dictionary<string, JArray> collections = new Dictionary<string, JArray>();
+        readonly object gate = new object();
+
+        /// <summary>The base URL, ending with a slash, e.g. http://127.0.0.1:5123/.</summary>
+        public string Url { get; }
+
+        /// <summary>Starts the server on the given loopback port, or on a free one when port is 0.</summary>
+        public Server(int port = 0, string dataDir = null)
+        {
+            this.dataDir = dataDir ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "backend-data");
+            if (port == 0)
+            {
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start(); port = ((IPEndPoint)probe.LocalEndpoint).Port; probe.Stop();
+            }
+            Url = $"http://127.0.0.1:{port}/";
+            listener.Prefixes.Add(Url);
+            listener.Start();
+            new Thread(Serve) { IsBackground = true, Name = "backend" }.Start();
+        }
+
+        public void Dispose() { try { listener.Stop(); listener.Close(); } catch (ObjectDisposedException) { } }
+
+        /// <summary>A collection of seed records (data/NAME.json, a JSON array), loaded on first use and kept for the run.</summary>
+        JArray Collection(string name)
+        {
+            if (!collections.TryGetValue(name, out var items))
+            {
+                var file = Path.Combine(dataDir, name + ".json");
+                items = File.Exists(file) ? JArray.Parse(File.ReadAllText(file).Replace("{api}", Url)) : new JArray();
+                collections[name] = items;
+            }
+            return items;
+        }
+
+        void Serve()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext ctx;
+                try { ctx = listener.GetContext(); }
+                catch (Exception) { return; }
+                try { Handle(ctx); }
+                catch (Exception e)
+                {
+                    Reply(ctx, 500, new JObject { ["success"] = false, ["message"] = e.Message });
+                }
+            }
+        }
+
+        void Handle(HttpListenerContext ctx)
+        {
+            var req = ctx.Request;
+            var path = req.Url.AbsolutePath.Trim('/').Split('/').Select(Uri.UnescapeDataString).ToArray();
+            var query = req.QueryString;
+            NameValueCollection form = new NameValueCollection();
+            if (req.HttpMethod == "POST")
+                using (var reader = new StreamReader(req.InputStream, Encoding.UTF8))
+                    form = HttpUtility.ParseQueryString(reader.ReadToEnd());
+
+            if (path[0] == "images") { ReplyBytes(ctx, 200, "image/png", File.ReadAllBytes(Path.Combine(dataDir, "images", "blank.png"))); return; }
+            JToken answer;
+            lock (gate) answer = Route(req.HttpMethod, path, query, form);
+            if (answer == null) Reply(ctx, 404, new JObject { ["success"] = false, ["message"] = "Not found" });
+            else Reply(ctx, 200, answer);
+        }
+
+        /// <summary>The routes: each answers a JSON body, or null for 404.</summary>
+        JToken Route(string method, string[] path, NameValueCollection query, NameValueCollection form)
+        {
+            switch (path[0])
+            {
+                case "erc1155" when path.Length > 1 && path[1] == "balance":
+                    var held = Collection("balances").FirstOrDefault(b => Same(b["account"], query["account"]) && Same(b["tokenId"], query["tokenId"]));
+                    return new JObject { ["balance"] = held?["balance"]?.ToString() ?? "0" };
+                case "players" when method == "GET" && path.Length > 1:
+                    var player = Collection("players").FirstOrDefault(p => Same(p["address"], path[1]));
+                    return player == null
+                        ? new JObject { ["success"] = false, ["message"] = "Player not found", ["player"] = null }
+                        : new JObject { ["success"] = true, ["message"] = "Player found", ["player"] = player };
+                case "players" when method == "POST":
+                    var players = Collection("players");
+                    var record = players.FirstOrDefault(p => Same(p["address"], form["address"])) as JObject;
+                    if (record == null)
+                    {
+                        record = new JObject { ["_id"] = Guid.NewGuid().ToString("N").Substring(0, 24) };
+                        players.Add(record);
+                    }
+                    foreach (var key in form.AllKeys)
+                        record[key] = int.TryParse(form[key], out var n) && key != "name" && key != "address" ? (JToken)n : form[key];
+                    return new JObject { ["success"] = true, ["message"] = "Player saved", ["player"] = record };
+                case "avatars":
+                    return new JObject { ["success"] = true, ["message"] = "Avatars", ["data"] = Collection("avatars") };
+            }
+            return null;
+        }
+
+        static bool Same(JToken token, string value) => string.Equals((string)token, value, StringComparison.OrdinalIgnoreCase);
+
+        static void Reply(HttpListenerContext ctx, int status, JToken body)
+            => ReplyBytes(ctx, status, "application/json", Encoding.UTF8.GetBytes(body.ToString(Newtonsoft.Json.Formatting.None)));
+
+        static void ReplyBytes(HttpListenerContext ctx, int status, string type, byte[] bytes)
+        {
+            ctx.Response.StatusCode = status;
+            ctx.Response.ContentType = type;
+            ctx.Response.ContentLength64 = bytes.Length;
+            ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            ctx.Response.OutputStream.Close();
+        }
+    }
+}

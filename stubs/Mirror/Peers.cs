@@ -1,0 +1,135 @@
+// Host-facing addition to the networking stand-in (no counterpart in the library): other players,
+// simulated by the host program as extra server-side connections (ids 1, 2, ...) in this process.
+//
+//   var bob = NetworkServer.ConnectPeer("Bobby");      // connects (starts the server if needed);
+//                                                      // the authenticator's OnServerAuthenticate runs
+//   bob.SendToServer(new MyChatAuthenticator.AuthRequestMessage { authUsername = "Bobby" });
+//                                                      // as that client: to the server's handler
+//   NetworkServer.PeerReceived += (conn, msg) => ...;  // what the server sends to a peer (conn.Send)
+//   bob.Command(ChatMenuUI.instance, "CmdSend", "hi"); // a Command as that client (sender = bob)
+//   bob.Disconnect();                                  // the manager's OnServerDisconnect, player destroyed
+//
+// Once the authenticator accepts a peer, its client is taken as ready and asking for a player, so
+// the manager's OnServerReady and OnServerAddPlayer run for it: its player is spawned on the server
+// (OnStartServer) and, as the host's own client sees every player, OnStartClient runs on it there
+// too, with no authority or local-player callbacks.
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+namespace Mirror
+{
+    public static partial class NetworkServer
+    {
+        static int nextPeerId = 1;
+
+        /// <summary>Everything the server sends to a peer connection (its messages, and RPCs forwarded by SendRpcToPeer).</summary>
+        public static event Action<NetworkConnectionToClient, object> PeerReceived;
+
+        /// <summary>Connects another player to the in-process server (started first if none runs) and returns its server-side connection.</summary>
+        public static NetworkConnectionToClient ConnectPeer(string label)
+        {
+            var manager = NetworkManager.singleton;
+            if (manager == null) throw new InvalidOperationException("No NetworkManager: a peer needs one to connect to.");
+            NetworkConnectionToClient conn = null;
+            NetLoop.Run(() =>
+            {
+                if (!active) manager.StartServerInternal();
+                conn = new NetworkConnectionToClient(nextPeerId++) { label = label, isPeer = true };
+                connections[conn.connectionId] = conn;
+                var c = conn;
+                NetLoop.Post(() => manager.ServerConnected(c));
+            });
+            return conn;
+        }
+
+        /// <summary>
+        /// For a TargetRpc's body: when the target is a peer, hands the call to PeerReceived as an
+        /// RpcMessage and returns true (the body must not run here); false for the host's own client.
+        /// </summary>
+        public static bool SendRpcToPeer(NetworkConnection target, string method, params object[] args)
+        {
+            if (!(target is NetworkConnectionToClient conn) || !conn.isPeer) return false;
+            conn.Deliver(new RpcMessage { method = method, args = args ?? new object[0] });
+            return true;
+        }
+
+        /// <summary>For a ClientRpc: hands the call to every ready peer as an RpcMessage (the host's own client runs the body).</summary>
+        public static void SendRpcToPeers(string method, params object[] args)
+        {
+            foreach (var conn in connections.Values.Where(c => c.isPeer && c.isReady).ToList())
+                conn.Deliver(new RpcMessage { method = method, args = args ?? new object[0] });
+        }
+
+        internal static void DeliverToPeer(NetworkConnectionToClient conn, object message)
+        {
+            if (IsConnected(conn)) PeerReceived?.Invoke(conn, message);
+        }
+
+        /// <summary>What an accepted peer's client does next: ready, then ask for its player.</summary>
+        internal static void PeerClientSteps(NetworkConnectionToClient conn)
+        {
+            NetLoop.Post(() =>
+            {
+                var manager = NetworkManager.singleton;
+                if (IsConnected(conn) && manager != null) manager.OnServerReady(conn);
+            });
+            NetLoop.Post(() => AddPlayerRequested(conn));
+        }
+    }
+
+    public partial class NetworkConnectionToClient
+    {
+        /// <summary>The name the host gave this peer.</summary>
+        public string label { get; internal set; }
+        /// <summary>True for a connection that stands for another player (not the host's own client).</summary>
+        public bool isPeer { get; internal set; }
+
+        /// <summary>Sends a message as this peer's client to the server's handler for its type.</summary>
+        public void SendToServer<T>(T message) where T : struct, NetworkMessage
+        {
+            var self = this;
+            NetLoop.Post(() => NetworkServer.HandleMessage(self, message));
+        }
+
+        /// <summary>
+        /// Runs a Command of a networked script as this peer's client: the method (public or not) is
+        /// found by name and argument count; a last NetworkConnectionToClient parameter gets this
+        /// connection as the sender. Pass a single null argument as new object[] { null }.
+        /// </summary>
+        public object Command(NetworkBehaviour target, string method, params object[] args)
+        {
+            args = args ?? new object[0];
+            var flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            MethodInfo m = null;
+            for (var t = target.GetType(); t != null && m == null; t = t.BaseType)
+                m = t.GetMethods(flags | BindingFlags.DeclaredOnly).FirstOrDefault(x => x.Name == method && Fits(x, args.Length));
+            if (m == null) throw new MissingMethodException(target.GetType().Name, method);
+            var ps = m.GetParameters();
+            var call = ps.Length == args.Length ? args : args.Concat(new object[] { this }).ToArray();
+            object result = null;
+            NetLoop.Run(() =>
+            {
+                try { result = m.Invoke(target, call); }
+                catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+            });
+            return result;
+        }
+
+        static bool Fits(MethodInfo m, int count)
+        {
+            var ps = m.GetParameters();
+            if (ps.Length == count) return true;
+            return ps.Length == count + 1 && ps[count].ParameterType.IsAssignableFrom(typeof(NetworkConnectionToClient));
+        }
+    }
+
+    /// <summary>A ClientRpc or TargetRpc call handed to a peer (see NetworkServer.SendRpcToPeer).</summary>
+    public struct RpcMessage : NetworkMessage
+    {
+        public string method;
+        public object[] args;
+        public override string ToString() => $"{method}({string.Join(", ", (args ?? new object[0]).Select(a => a?.ToString() ?? "null"))})";
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for the TextMesh Pro text components (TMPro): TMP_Text with its screen-space
+// (TextMeshProUGUI) and world-space (TextMeshPro) forms. They keep their text and colour.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public abstract class TMP_Text : MaskableGraphic
+    {
+        [SerializeField] string m_text = "";
+
+        public virtual string text { get => m_text; set => m_text = value ?? ""; }
+    }
+
+    public class TextMeshProUGUI : TMP_Text { }
+
+    public class TextMeshPro : TMP_Text { }
+}

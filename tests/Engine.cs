@@ -1,0 +1,67 @@
+// Test helpers: a fresh engine (data folder, log) for tests that drive the project's code in this
+// process, and a host program run (out of process, as a player would) for the jobs.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>A fresh engine for one test: its own data folder, its log kept in Lines.</summary>
+    public abstract class EngineTest : IDisposable
+    {
+        protected readonly List<string> Lines = new List<string>();
+        protected readonly string DataDir = Path.Combine(Path.GetTempPath(), "metaverse-test-" + Guid.NewGuid().ToString("N"));
+
+        protected EngineTest()
+        {
+            EngineHost.Reset();
+            EngineHost.PersistentDataPath = DataDir;
+            EngineHost.Log += (type, text) => Lines.Add(text);
+        }
+
+        public void Dispose()
+        {
+            EngineHost.Reset();
+            try { Directory.Delete(DataDir, true); } catch (IOException) { }
+        }
+    }
+
+    /// <summary>Runs the host program with input lines and returns what it printed.</summary>
+    public static class HostRun
+    {
+        public static string Run(string input, string args = "")
+        {
+            var dir = AppDomain.CurrentDomain.BaseDirectory;
+            var script = Path.Combine(Path.GetTempPath(), "host-input-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(script, input);
+            var start = new ProcessStartInfo("mono", $"\"{Path.Combine(dir, "Host.exe")}\" {args} \"{script}\"")
+            {
+                RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false, WorkingDirectory = dir,
+            };
+            using (var process = Process.Start(start))
+            {
+                var stderr = process.StandardError.ReadToEndAsync();
+                var output = process.StandardOutput.ReadToEnd();
+                Assert.True(process.WaitForExit(120000), "the host did not finish");
+                File.Delete(script);
+                Assert.True(process.ExitCode == 0, "host failed: " + stderr.Result);
+                return output;
+            }
+        }
+
+        /// <summary>The output of one `show` (the lines after its echo, up to the next input line).</summary>
+        public static string Shown(string output, string showLine)
+        {
+            var start = output.IndexOf("> " + showLine + "\n", StringComparison.Ordinal);
+            Assert.True(start >= 0, "no '" + showLine + "' in the output");
+            start += showLine.Length + 3;
+            var end = output.IndexOf("\n> ", start, StringComparison.Ordinal);
+            return end < 0 ? output.Substring(start) : output.Substring(start, end - start + 1);
+        }
+    }
+}
