@@ -21,7 +21,9 @@ namespace Host
                 case "say": conn.Command(ChatMenuUI.instance, "CmdSend", Rest(line, 3)); break;
                 case "tell": conn.Command(ChatMenuUI.instance, "CmdSend_Message_Individually", Rest(line, 4), words[3]); break;
                 case "leave": peers.Remove(words[1]); conn.Disconnect(); break;
-                default: PeerAction(conn, words, line); break;
+                case "sit": PeerSit(conn, words, line); break;
+                case "webcam": PeerWebcam(conn, words, line); break;
+                default: throw new HostError($"unknown peer action '{words[2]}'");
             }
         }
 
@@ -35,15 +37,6 @@ namespace Host
             // what the peer's chat client sends when it starts
             conn.Command(ChatMenuUI.instance, "Update_Connections_Dictionary");
             conn.Command(ChatMenuUI.instance, "CmdGetChatHistory", new List<string>());
-        }
-
-        /// <summary>Peer actions added by later jobs (seats, webcam).</summary>
-        partial void PeerActionExtra(NetworkConnectionToClient conn, List<string> words, string line, ref bool done);
-        void PeerAction(NetworkConnectionToClient conn, List<string> words, string line)
-        {
-            bool done = false;
-            PeerActionExtra(conn, words, line, ref done);
-            if (!done) throw new HostError($"unknown peer action '{words[2]}'");
         }
 
         static string Describe(object message)

@@ -30,12 +30,10 @@ namespace Host
             controller.myRigidbody = body;
             controller.playerCameraObj = CameraRigPrefab();
             controller.Set("getURL", Api + "players/");
-            PlayerParts(player, controller);
+            PlayerBodies(player, controller);
+            PlayerSharing(player, controller);
             return playerPrefab = player;
         }
-
-        /// <summary>The body, webcam and other parts later jobs add to the player prefab.</summary>
-        static partial void PlayerParts(GameObject player, CustomCharacterController controller);
 
         /// <summary>The free-look rig: child 0 the pivot, holding the main camera.</summary>
         static GameObject CameraRigPrefab()

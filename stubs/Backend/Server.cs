@@ -86,37 +86,16 @@ namespace Backend
             else Reply(ctx, 200, answer);
         }
 
-        /// <summary>The routes: each answers a JSON body, or null for 404.</summary>
+        /// <summary>The routes: every Route… method (one file per part of the game) answers a JSON body, or null when not its path.</summary>
         JToken Route(string method, string[] path, NameValueCollection query, NameValueCollection form)
         {
-            switch (path[0])
-            {
-                case "erc1155" when path.Length > 1 && path[1] == "balance":
-                    var held = Collection("balances").FirstOrDefault(b => Same(b["account"], query["account"]) && Same(b["tokenId"], query["tokenId"]));
-                    return new JObject { ["balance"] = held?["balance"]?.ToString() ?? "0" };
-                case "players" when method == "GET" && path.Length > 1:
-                    var player = Collection("players").FirstOrDefault(p => Same(p["address"], path[1]));
-                    return player == null
-                        ? new JObject { ["success"] = false, ["message"] = "Player not found", ["player"] = null }
-                        : new JObject { ["success"] = true, ["message"] = "Player found", ["player"] = player };
-                case "players" when method == "POST":
-                    var players = Collection("players");
-                    var record = players.FirstOrDefault(p => Same(p["address"], form["address"])) as JObject;
-                    if (record == null)
-                    {
-                        record = new JObject { ["_id"] = Guid.NewGuid().ToString("N").Substring(0, 24) };
-                        players.Add(record);
-                    }
-                    foreach (var key in form.AllKeys)
-                        record[key] = int.TryParse(form[key], out var n) && key != "name" && key != "address" ? (JToken)n : form[key];
-                    return new JObject { ["success"] = true, ["message"] = "Player saved", ["player"] = record };
-                case "avatars":
-                    return new JObject { ["success"] = true, ["message"] = "Avatars", ["data"] = Collection("avatars") };
-            }
+            foreach (var m in typeof(Server).GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
+                if (m.Name.StartsWith("Route") && m.Name != nameof(Route)
+                    && m.Invoke(this, new object[] { method, path, query, form }) is JToken answer) return answer;
             return null;
         }
 
-        static bool Same(JToken token, string value) => string.Equals((string)token, value, StringComparison.OrdinalIgnoreCase);
+        internal static bool Same(JToken token, string value) => string.Equals((string)token, value, StringComparison.OrdinalIgnoreCase);
 
         static void Reply(HttpListenerContext ctx, int status, JToken body)
             => ReplyBytes(ctx, status, "application/json", Encoding.UTF8.GetBytes(body.ToString(Newtonsoft.Json.Formatting.None)));
