@@ -86,6 +86,11 @@ public class NFTPanel : MonoBehaviour
         {
             StartCoroutine(OwnerNftToast());
         }
+        else
+        {
+            GameplayUIManager.instance.ShowBuy1155Panel(true);
+            GameplayUIManager.instance.Assign1155NFT(currentNftData);
+        }
     }
 
     IEnumerator OwnerNftToast()
