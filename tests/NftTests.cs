@@ -1,6 +1,7 @@
 // J25–J27: NFT frames, details, ERC1155 quantity and buyer form.
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Host;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,6 +10,73 @@ using Xunit;
 
 namespace Tests
 {
+    /// <summary>The jobs, through the host as a player would.</summary>
+    public class NftJobs
+    {
+        const string Enter = "type NameField Talro\nclick ConnectButton\nwait 4\nclick EnterWorldButton\nwait 3\nwalk ShoppingmallEntrance\nwait 3\n";
+        static string Look(string frame) => $"aim {frame}\nwait 0.5\nclick NftButton\n";
+
+        static string Run(string input, string args = "")
+        {
+            var output = HostRun.Run(input, args);
+            Assert.DoesNotContain("EXCEPTION", output);
+            Assert.DoesNotContain("\n! ", output);
+            return output;
+        }
+
+        [Fact]
+        public void J25_FramesGetTheirNftsInOrderInTheMallAndTheOwnersInTheShop()
+        {
+            var output = Run(Enter + Look("NFTFrame3") + "show NFTPanel/Name\nclick NFTPanel/CancelButton\nwalk \"Shop 1\"\nwait 3\n"
+                + Look("NFTFrame2") + "show NFTPanel\n");
+            var shop = output.Substring(output.IndexOf("> walk \"Shop 1\""));
+            var mall = output.Substring(0, output.Length - shop.Length);
+            Assert.All(new[] { 1, 2, 3 }, i => Assert.Matches($"Fetched Image : http://127.0.0.1:\\d+/images/nft{i}.png", mall));
+            Assert.DoesNotContain("nft4.png", output);
+            Assert.Contains("images/nft2.png", shop);
+            Assert.DoesNotContain("nft3.png", shop);
+            Assert.Contains("Name [text \"Neon Koi\"]", HostRun.Shown(output, "show NFTPanel/Name"));
+            Assert.Contains("Name [text \"Golden Mask\"]", HostRun.Shown(output, "show NFTPanel"));
+        }
+
+        [Fact]
+        public void J26_ThePanelShowsTheDetailsAndTheBuyButtonSuitsTheOwner()
+        {
+            var output = Run(Enter + Look("NFTFrame1") + "show NFTPanel\n" + Look("NFTFrame2")
+                + "click NFTPanel/BuyButton\nshow NFTPanel/OwnerToast\n" + Look("NFTFrame3") + "click NFTPanel/BuyButton\nshow Buy1155Panel\n");
+            var panel = HostRun.Shown(output, "show NFTPanel");
+            foreach (var line in new[] { "Name [text \"Crystal Lion\"]", "Id [text \"65b0a1c2d3e4f5a6b7c8d901\"]", "Price [text \"0.25\"]",
+                "Address [text \"0xc0ffee0000000000000000000000000000000721\"]", "BlockChain [text \"Ethereum\"]", "Chain [text \"Goerli\"]",
+                "Token [text \"ERC721\"]", "Description [text \"A lion cut from glass.\"]" })
+                Assert.Contains(line, panel);
+            Assert.DoesNotContain("BuyButton", panel);
+            Assert.Contains("Text [text \"You already own this NFT\"]", HostRun.Shown(output, "show NFTPanel/OwnerToast"));
+            Assert.Contains("TotalQuantity [text \"Total Quantity : 5\"]", HostRun.Shown(output, "show Buy1155Panel"));
+        }
+
+        [Fact]
+        public void J27_TheQuantityIsCheckedAndTheBuyerFormWaitsForGoodFields()
+        {
+            string Submit(string n) => $"type QuantityField {n}\nclick Buy1155Panel/SubmitButton\nshow Buy1155Panel/QuantityToast\n";
+            var output = Run(Enter.Replace("Talro", "Bobby") + "walk \"Shop 1\"\nwait 3\n" + Look("NFTFrame2") + "click NFTPanel/BuyButton\n"
+                + Submit("0") + Submit("-1") + Submit("11") + "type QuantityField 4\nclick Buy1155Panel/SubmitButton\nwait 0.2\nshow Form\n"
+                + "key Tab\nshow EmailField\nkey Tab\nkey Tab\nkey Tab\nshow NameField\n"
+                + "type NameField Bobby\ntype EmailField bobby.mail.com\nshow InfoPanel/EmailToast\ntype PhoneField 01234567890\nshow PhoneField\n"
+                + "type PhoneField 0123456789\ntype AddressField \"2 High Street\"\nwait 0.5\nshow InfoPanel/ConfirmButton\n"
+                + "type EmailField bobby@mail.com\nwait 0.5\nclick InfoPanel/ConfirmButton\nshow InfoPanel/ConnectionToast\n",
+                "--account 0x2222222222222222222222222222222222222222");
+            Assert.Equal(new[] { "must be greater than zero", "must be greater than zero", "is greater than Total quantity" },
+                Regex.Matches(output, "Text \\[text \"Entered Quantity (.*)\"\\]").Cast<Match>().Select(m => m.Groups[1].Value));
+            Assert.Contains("NameField [input \"\" focused]", HostRun.Shown(output, "show Form"));
+            Assert.Contains("EmailField [input \"\" focused]", HostRun.Shown(output, "show EmailField"));
+            Assert.Contains("NameField [input \"\" focused]", HostRun.Shown(output, "show NameField"));
+            Assert.Contains("Text [text \"Please enter a valid e-mail\"]", HostRun.Shown(output, "show InfoPanel/EmailToast"));
+            Assert.Contains("PhoneField [input \"\"]", HostRun.Shown(output, "show PhoneField"));
+            Assert.Contains("ConfirmButton [button disabled]", HostRun.Shown(output, "show InfoPanel/ConfirmButton"));
+            Assert.Contains("Text [text \"Please connect your wallet\"]", HostRun.Shown(output, "show InfoPanel/ConnectionToast"));
+        }
+    }
+
     /// <summary>The rules, in-process: a scene at a given build index with the gameplay UI's NFT parts and frames.</summary>
     public class NftRules : EngineTest
     {
