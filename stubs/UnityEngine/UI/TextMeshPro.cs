@@ -1,11 +1,11 @@
 // Stand-in for the TextMesh Pro text components (TMPro): TMP_Text with its screen-space
-// (TextMeshProUGUI) and world-space (TextMeshPro) forms. They keep their text and colour.
+// (TextMeshProUGUI) and world-space (TextMeshPro) forms, keeping their text.
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace TMPro
 {
-    public abstract class TMP_Text : MaskableGraphic
+    public abstract class TMP_Text : Graphic
     {
         [SerializeField] string m_text = "";
 
