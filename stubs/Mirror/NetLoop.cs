@@ -15,7 +15,6 @@ namespace Mirror
         static int depth;
         static bool pumping;
 
-        /// <summary>Runs a networking entry point; queued deliveries follow when the outermost one returns.</summary>
         internal static void Run(Action action)
         {
             depth++;
@@ -24,7 +23,6 @@ namespace Mirror
             Kick();
         }
 
-        /// <summary>Runs a networking step at the start of the next frame, as a transport event would arrive.</summary>
         internal static void NextFrame(Action step)
         {
             Action once = null;
@@ -49,7 +47,6 @@ namespace Mirror
             finally { pumping = false; }
         }
 
-        /// <summary>Calls game code; an exception is logged, as the engine does, and the networking goes on.</summary>
         internal static void Safe(Action call)
         {
             try { call(); }

@@ -13,13 +13,9 @@ namespace Mirror
 
         static readonly Dictionary<Type, Handler> handlers = new Dictionary<Type, Handler>();
 
-        /// <summary>True from StartClient until the client stops.</summary>
         public static bool active { get; internal set; }
-        /// <summary>True while connected to the server (before and after authentication).</summary>
         public static bool isConnected { get; internal set; }
-        /// <summary>True once Ready() was called on this connection.</summary>
         public static bool ready { get; internal set; }
-        /// <summary>The client's connection to the server; its identity is the local player once spawned.</summary>
         public static NetworkConnection connection { get; internal set; }
         public static NetworkIdentity localPlayer { get; internal set; }
 
@@ -30,7 +26,6 @@ namespace Mirror
 
         public static bool UnregisterHandler<T>() where T : struct, NetworkMessage => handlers.Remove(typeof(T));
 
-        /// <summary>A message the server sent through serverSide arrives here, if that is still this client's connection.</summary>
         internal static void HandleMessage(NetworkConnectionToClient serverSide, object message)
         {
             if (!active || !(connection is NetworkConnectionToServer c) || c.serverSide != serverSide) return;
@@ -47,55 +42,23 @@ namespace Mirror
             NetLoop.Safe(() => h.invoke(message));
         }
 
-        /// <summary>Tells the server this client is ready; it then sees the spawned objects.</summary>
         public static bool Ready()
         {
-            if (ready)
-            {
-                Debug.LogError("NetworkClient is already ready. It shouldn't be called twice.");
-                return false;
-            }
-            if (connection == null)
-            {
-                Debug.LogError("Ready() called with invalid connection object: conn=null");
-                return false;
-            }
+            if (ready || connection == null) return false;
             ready = true;
             connection.isReady = true;
             var serverSide = ((NetworkConnectionToServer)connection).serverSide;
-            NetLoop.Post(() =>
-            {
-                var manager = NetworkManager.singleton;
-                if (NetworkServer.IsConnected(serverSide) && manager != null) manager.OnServerReady(serverSide);
-            });
+            NetLoop.Post(() => { if (NetworkServer.IsConnected(serverSide)) NetworkServer.SetClientReady(serverSide); });
             return true;
         }
 
-        /// <summary>Asks the server for this client's player (the manager's OnServerAddPlayer).</summary>
         public static bool AddPlayer()
         {
-            if (connection == null)
-            {
-                Debug.LogError("AddPlayer requires a valid NetworkClient.connection.");
-                return false;
-            }
-            if (!ready)
-            {
-                Debug.LogError("AddPlayer requires a ready NetworkClient.");
-                return false;
-            }
-            if (connection.identity != null)
-            {
-                Debug.LogError("NetworkClient.AddPlayer: a PlayerController was already added. Did you call AddPlayer twice?");
-                return false;
-            }
+            if (connection == null || !ready || connection.identity != null) return false;
             var serverSide = ((NetworkConnectionToServer)connection).serverSide;
             NetLoop.Post(() => NetworkServer.AddPlayerRequested(serverSide));
             return true;
         }
-
-        /// <summary>Disconnects the client from the server (the same as the manager's StopClient).</summary>
-        public static void Disconnect() => connection?.Disconnect();
 
         // ---- internal
 
@@ -108,7 +71,6 @@ namespace Mirror
             localPlayer = null;
         }
 
-        /// <summary>Stop callbacks for an object the client saw.</summary>
         internal static void HideFromLocalClient(NetworkIdentity identity)
         {
             if (!identity.isClient) return;

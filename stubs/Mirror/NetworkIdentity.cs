@@ -9,25 +9,19 @@ namespace Mirror
 {
     public sealed class NetworkIdentity : MonoBehaviour
     {
-        /// <summary>Unique id given when spawned; 0 while not spawned.</summary>
         [field: NonSerialized] public uint netId { get; internal set; }
         [field: NonSerialized] public bool isServer { get; internal set; }
         [field: NonSerialized] public bool isClient { get; internal set; }
-        /// <summary>True on the host's own client for the object that is its player.</summary>
         [field: NonSerialized] public bool isLocalPlayer { get; internal set; }
-        /// <summary>True on the host's own client for objects its connection owns.</summary>
         [field: NonSerialized] public bool isOwned { get; internal set; }
         public bool hasAuthority => isOwned;
-        /// <summary>On the server: the connection that owns this object (a player's connection), or null.</summary>
         [field: NonSerialized] public NetworkConnectionToClient connectionToClient { get; internal set; }
-        /// <summary>On the host's own client: its connection to the server, for objects it owns.</summary>
         [field: NonSerialized] public NetworkConnection connectionToServer { get; internal set; }
 
         [NonSerialized] internal bool isSceneObject;
         [NonSerialized] internal string sceneKey;
         [NonSerialized] internal bool destroying;
 
-        /// <summary>The NetworkBehaviours this identity drives (on its object and children without their own identity).</summary>
         internal NetworkBehaviour[] Behaviours =>
             GetComponentsInChildren<NetworkBehaviour>(true).Where(b => b.netIdentity == this).ToArray();
 

@@ -18,11 +18,8 @@ namespace Mirror
         static uint nextNetId = 1;
 
         public static bool active { get; internal set; }
-        /// <summary>Every connected client by connection id (0: the host's own client; 1, 2, ...: peers).</summary>
         public static readonly Dictionary<int, NetworkConnectionToClient> connections = new Dictionary<int, NetworkConnectionToClient>();
-        /// <summary>The server's side of the host's own client connection (id 0), while it is connected.</summary>
         public static NetworkConnectionToClient localConnection { get; internal set; }
-        /// <summary>Spawned objects by netId.</summary>
         public static readonly Dictionary<uint, NetworkIdentity> spawned = new Dictionary<uint, NetworkIdentity>();
 
         // ---- messages
@@ -51,13 +48,6 @@ namespace Mirror
             NetLoop.Safe(() => h.invoke(conn, message));
         }
 
-        /// <summary>Sends a message to every ready connection.</summary>
-        public static void SendToAll<T>(T message, int channelId = 0) where T : struct, NetworkMessage
-        {
-            foreach (var conn in connections.Values.ToList())
-                if (conn.isReady) conn.Send(message);
-        }
-
         internal static bool IsConnected(NetworkConnectionToClient conn)
             => conn != null && connections.TryGetValue(conn.connectionId, out var c) && c == conn;
 
@@ -72,27 +62,6 @@ namespace Mirror
             HookScenes();
         }
 
-        internal static void Stop()
-        {
-            foreach (var conn in connections.Values.ToList())
-            {
-                conn.isReady = false;
-                conn.identity = null;
-            }
-            connections.Clear();
-            localConnection = null;
-            foreach (var id in spawned.Values.OrderByDescending(i => i.netId).ToList())
-            {
-                if (id == null) continue;
-                bool scene = id.isSceneObject;
-                Unspawn(id);
-                if (!scene) { id.destroying = true; UnityEngine.Object.Destroy(id.gameObject); }
-            }
-            spawned.Clear();
-            handlers.Clear();
-            active = false;
-        }
-
         internal static void ResetStatics()
         {
             active = false;
@@ -104,13 +73,6 @@ namespace Mirror
             nextPeerId = 1;
         }
 
-        /// <summary>Drops every connection (each gets the disconnect callbacks).</summary>
-        public static void DisconnectAll()
-        {
-            foreach (var conn in connections.Values.ToList()) conn.Disconnect();
-        }
-
-        /// <summary>Server side of a disconnect: forget the connection, then the manager's OnServerDisconnect (whose base destroys the player).</summary>
         internal static void DisconnectConnection(NetworkConnectionToClient conn)
         {
             if (!IsConnected(conn)) return;
@@ -125,7 +87,6 @@ namespace Mirror
 
         // ---- readiness and players
 
-        /// <summary>Marks the connection ready; the host's own client then sees every spawned object.</summary>
         public static void SetClientReady(NetworkConnectionToClient conn)
         {
             if (conn == null) return;
@@ -133,40 +94,19 @@ namespace Mirror
             if (conn == localConnection) NetLoop.Post(ShowAllToLocalClient);
         }
 
-        public static bool AddPlayerForConnection(NetworkConnectionToClient conn, GameObject player)
+        public static void AddPlayerForConnection(NetworkConnectionToClient conn, GameObject player)
         {
-            var identity = player != null ? player.GetComponent<NetworkIdentity>() : null;
-            if (identity == null)
-            {
-                Debug.LogWarning($"AddPlayer: playerGameObject has no NetworkIdentity. Please add a NetworkIdentity to {player}");
-                return false;
-            }
-            if (conn.identity != null)
-            {
-                Debug.Log("AddPlayer: player object already exists");
-                return false;
-            }
+            var identity = player.GetComponent<NetworkIdentity>();
             conn.identity = identity;
             identity.connectionToClient = conn;
             if (!conn.isReady) SetClientReady(conn);
             SpawnObject(identity, conn);
-            return true;
         }
 
         internal static void AddPlayerRequested(NetworkConnectionToClient conn)
         {
             var manager = NetworkManager.singleton;
-            if (!IsConnected(conn) || manager == null) return;
-            if (!conn.isAuthenticated)
-            {
-                Debug.LogWarning($"Dropped the add-player request of unauthenticated {conn}.");
-                return;
-            }
-            if (conn.identity != null)
-            {
-                Debug.LogError("There is already a player for this connection.");
-                return;
-            }
+            if (!IsConnected(conn) || manager == null || !conn.isAuthenticated || conn.identity != null) return;
             manager.OnServerAddPlayer(conn);
         }
 
@@ -179,45 +119,11 @@ namespace Mirror
 
         // ---- spawning
 
-        public static void Spawn(GameObject obj, NetworkConnection ownerConnection = null)
-        {
-            var identity = obj != null ? obj.GetComponent<NetworkIdentity>() : null;
-            if (identity == null)
-            {
-                Debug.LogError($"SpawnObject {obj} has no NetworkIdentity. Please add a NetworkIdentity to {obj}");
-                return;
-            }
-            SpawnObject(identity, ownerConnection as NetworkConnectionToClient);
-        }
-
-        public static void Spawn(GameObject obj, GameObject ownerPlayer)
-        {
-            var owner = ownerPlayer != null ? ownerPlayer.GetComponent<NetworkIdentity>() : null;
-            if (owner == null)
-            {
-                Debug.LogError("Player object has no NetworkIdentity");
-                return;
-            }
-            if (owner.connectionToClient == null)
-            {
-                Debug.LogError($"Player object is not a player in the connection");
-                return;
-            }
-            Spawn(obj, owner.connectionToClient);
-        }
+        public static void Spawn(GameObject obj, GameObject ownerPlayer) => SpawnObject(obj.GetComponent<NetworkIdentity>(), ownerPlayer.GetComponent<NetworkIdentity>().connectionToClient);
 
         static void SpawnObject(NetworkIdentity identity, NetworkConnectionToClient owner)
         {
-            if (!active)
-            {
-                Debug.LogError($"SpawnObject for {identity.gameObject}, NetworkServer is not active. Cannot spawn objects without an active server.");
-                return;
-            }
-            if (identity.netId != 0 && spawned.TryGetValue(identity.netId, out var existing) && existing == identity)
-            {
-                Debug.LogWarning($"{identity.gameObject} with netId={identity.netId} was already spawned.");
-                return;
-            }
+            if (!active || identity.netId != 0 && spawned.TryGetValue(identity.netId, out var existing) && existing == identity) return;
             identity.netId = nextNetId++;
             spawned[identity.netId] = identity;
             identity.isServer = true;
@@ -229,7 +135,6 @@ namespace Mirror
                 NetLoop.Post(() => ShowToLocalClient(identity));
         }
 
-        /// <summary>Unspawns and destroys a networked object (its stop callbacks run first).</summary>
         public static void Destroy(GameObject obj)
         {
             if (obj == null) return;
@@ -283,7 +188,6 @@ namespace Mirror
 
         // ---- scene objects
 
-        /// <summary>Follows scene loads (again after an engine reset, which drops the scene listeners).</summary>
         internal static void HookScenes()
         {
             SceneManager.sceneLoaded -= OnSceneLoaded;
@@ -300,11 +204,6 @@ namespace Mirror
             });
         }
 
-        /// <summary>
-        /// Spawns every active NetworkIdentity of the loaded scenes not spawned yet. A copy of a scene
-        /// object the server already runs (its scene loaded again) stays unspawned and is switched off,
-        /// as the library does with scene objects the server does not know.
-        /// </summary>
         internal static void SpawnSceneObjects()
         {
             var prefab = NetworkManager.singleton != null ? NetworkManager.singleton.playerPrefab : null;

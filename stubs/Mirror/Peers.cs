@@ -10,7 +10,7 @@
 //   bob.Disconnect();                                  // the manager's OnServerDisconnect, player destroyed
 //
 // Once the authenticator accepts a peer, its client is taken as ready and asking for a player, so
-// the manager's OnServerReady and OnServerAddPlayer run for it: its player is spawned on the server
+// it is made ready and the manager's OnServerAddPlayer runs for it: its player is spawned on the server
 // (OnStartServer) and, as the host's own client sees every player, OnStartClient runs on it there
 // too, with no authority or local-player callbacks.
 using System;
@@ -70,11 +70,7 @@ namespace Mirror
         /// <summary>What an accepted peer's client does next: ready, then ask for its player.</summary>
         internal static void PeerClientSteps(NetworkConnectionToClient conn)
         {
-            NetLoop.Post(() =>
-            {
-                var manager = NetworkManager.singleton;
-                if (IsConnected(conn) && manager != null) manager.OnServerReady(conn);
-            });
+            NetLoop.Post(() => { if (IsConnected(conn)) SetClientReady(conn); });
             NetLoop.Post(() => AddPlayerRequested(conn));
         }
     }
