@@ -31,12 +31,12 @@ namespace Mirror
             if (!active || !(connection is NetworkConnectionToServer c) || c.serverSide != serverSide) return;
             if (!handlers.TryGetValue(message.GetType(), out var h))
             {
-                Debug.LogWarning($"Unknown message {message.GetType().Name} on the client. May be due to no existing RegisterHandler for this message.");
+                Debug.LogWarning($"Unknown message {message.GetType().Name}");
                 return;
             }
             if (h.requireAuthentication && !connection.isAuthenticated)
             {
-                Debug.LogWarning($"Dropped message {message.GetType().Name}: the client is not authenticated.");
+                Debug.LogWarning($"Dropped message {message.GetType().Name}: not authenticated");
                 return;
             }
             NetLoop.Safe(() => h.invoke(message));

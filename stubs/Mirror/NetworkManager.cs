@@ -24,8 +24,7 @@ namespace Mirror
         {
             if (singleton != null && singleton != this)
             {
-                Debug.LogWarning("Multiple NetworkManagers detected in the scene. Only one NetworkManager can exist at a time. The duplicate NetworkManager will be destroyed.");
-                Destroy(gameObject);
+                                Destroy(gameObject);
                 return;
             }
             if (singleton == null)
@@ -154,16 +153,7 @@ namespace Mirror
 
         public virtual void OnServerAddPlayer(NetworkConnectionToClient conn)
         {
-            if (playerPrefab == null)
-            {
-                Debug.LogError("The PlayerPrefab is empty on the NetworkManager. Please setup a PlayerPrefab object.");
-                return;
-            }
-            if (playerPrefab.GetComponent<NetworkIdentity>() == null)
-            {
-                Debug.LogError("The PlayerPrefab does not have a NetworkIdentity. Please add a NetworkIdentity to the player prefab.");
-                return;
-            }
+            if (playerPrefab == null) { Debug.LogError("The PlayerPrefab is empty on the NetworkManager."); return; }
             GameObject player = Instantiate(playerPrefab);
             player.name = $"{playerPrefab.name} [connId={conn.connectionId}]";
             NetworkServer.AddPlayerForConnection(conn, player);

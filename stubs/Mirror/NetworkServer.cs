@@ -37,12 +37,12 @@ namespace Mirror
             if (!IsConnected(conn)) return;
             if (!handlers.TryGetValue(message.GetType(), out var h))
             {
-                Debug.LogWarning($"Unknown message {message.GetType().Name} for connection: {conn}. May be due to no existing RegisterHandler for this message.");
+                Debug.LogWarning($"Unknown message {message.GetType().Name}");
                 return;
             }
             if (h.requireAuthentication && !conn.isAuthenticated)
             {
-                Debug.LogWarning($"Dropped message {message.GetType().Name} from unauthenticated {conn}.");
+                Debug.LogWarning($"Dropped message {message.GetType().Name}: not authenticated");
                 return;
             }
             NetLoop.Safe(() => h.invoke(conn, message));

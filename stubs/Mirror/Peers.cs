@@ -1,18 +1,6 @@
-// Host-facing addition to the networking stand-in (no counterpart in the library): other players,
-// simulated by the host program as extra server-side connections (ids 1, 2, ...) in this process.
-//
-//   var bob = NetworkServer.ConnectPeer("Bobby");      // connects (starts the server if needed);
-//                                                      // the authenticator's OnServerAuthenticate runs
-//   bob.SendToServer(new MyChatAuthenticator.AuthRequestMessage { authUsername = "Bobby" });
-//                                                      // as that client: to the server's handler
-//   NetworkServer.PeerReceived += (conn, msg) => ...;  // what the server sends to a peer (conn.Send)
-//   bob.Command(ChatMenuUI.instance, "CmdSend", "hi"); // a Command as that client (sender = bob)
-//   bob.Disconnect();                                  // the manager's OnServerDisconnect, player destroyed
-//
-// Once the authenticator accepts a peer, its client is taken as ready and asking for a player, so
-// it is made ready and the manager's OnServerAddPlayer runs for it: its player is spawned on the server
-// (OnStartServer) and, as the host's own client sees every player, OnStartClient runs on it there
-// too, with no authority or local-player callbacks.
+// Host-facing addition to the networking stand-in (no counterpart in the library): other players, as
+// extra server-side connections (ids 1, 2, ...) the host drives: ConnectPeer, SendToServer, Command,
+// Disconnect; what the server sends them goes to PeerReceived. An accepted peer is made ready and gets its player.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -44,10 +32,6 @@ namespace Mirror
             return conn;
         }
 
-        /// <summary>
-        /// For a TargetRpc's body: when the target is a peer, hands the call to PeerReceived as an
-        /// RpcMessage and returns true (the body must not run here); false for the host's own client.
-        /// </summary>
         public static bool SendRpcToPeer(NetworkConnection target, string method, params object[] args)
         {
             if (!(target is NetworkConnectionToClient conn) || !conn.isPeer) return false;
@@ -89,11 +73,6 @@ namespace Mirror
             NetLoop.Post(() => NetworkServer.HandleMessage(self, message));
         }
 
-        /// <summary>
-        /// Runs a Command of a networked script as this peer's client: the method (public or not) is
-        /// found by name and argument count; a last NetworkConnectionToClient parameter gets this
-        /// connection as the sender. Pass a single null argument as new object[] { null }.
-        /// </summary>
         public object Command(NetworkBehaviour target, string method, params object[] args)
         {
             args = args ?? new object[0];
