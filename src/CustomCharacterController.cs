@@ -188,8 +188,8 @@ public class CustomCharacterController : NetworkBehaviour
 
                 if (canSendtoServer)
                 {
-                    CmdDoStuff(JsonUtility.ToJson(player));
                     canSendtoServer = false;
+                    CmdDoStuff(JsonUtility.ToJson(player));
                 }
 
             }
@@ -216,6 +216,7 @@ public class CustomCharacterController : NetworkBehaviour
     [ClientRpc]
     public void RpcDoStuff(string _value)
     {
+        NetworkServer.SendRpcToPeers(nameof(RpcDoStuff), _value);
         Player _player = new Player();
         JsonUtility.FromJsonOverwrite(_value, _player);
         player = _player;

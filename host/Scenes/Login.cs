@@ -47,9 +47,11 @@ namespace Host
         static void WebLogin()
         {
             EventSystemObject();
-            Obj("WalletSignIn").Add<WalletSignIn>().account = session.Account;
+            var signIn = Obj("WalletSignIn").Add<WalletSignIn>();
+            signIn.account = session.Account;
             Caldemex();
-            Obj("Test").Add<Test>();
+            signIn.signedIn = Obj("Test").Inactive();
+            signIn.signedIn.Add<Test>();
         }
     }
 }
