@@ -36,6 +36,8 @@ namespace Host
             if (field != null) notes.Add($"input \"{field.text}\"" + (field.isFocused ? " focused" : ""));
             var dropdown = go.GetComponent<Dropdown>();
             if (dropdown != null) notes.Add($"dropdown {dropdown.value} \"{(dropdown.options.Count > dropdown.value ? dropdown.options[dropdown.value].text : "")}\"");
+            var skin = go.GetComponent<SkinnedMeshRenderer>()?.sharedMaterial;
+            if (skin != null) notes.Add(skin.mainTexture != null ? $"material {skin.mainTexture.name}" : $"colour {skin.color}");
             var button = go.GetComponent<Button>();
             if (button != null) notes.Add(button.interactable && button.enabled ? "button" : "button disabled");
             foreach (var text in go.GetComponents<Text>())
