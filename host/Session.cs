@@ -45,7 +45,7 @@ namespace Host
         void Print(string text)
         {
             var sb = new StringBuilder(text.Length);
-            foreach (var ch in text) sb.Append(char.IsControl(ch) && ch != '\n' && ch != '\t' ? '?' : ch);
+            foreach (var ch in text) sb.Append((char.IsControl(ch) && ch != '\n' && ch != '\t') || ch == '\uFFFD' ? '?' : ch);
             output.WriteLine(sb.ToString());
             output.Flush();
         }
