@@ -167,6 +167,13 @@ namespace Tests
             EngineHost.Tick();
         }
 
+        static void Type(InputField field, string text)
+        {
+            field.Press(); field.ActivateInputField();
+            field.text = text;
+            field.DeactivateInputField();
+        }
+
         static float Alpha(Transform toast) => toast.GetComponent<Image>().color.a;
 
         [Fact]
@@ -197,7 +204,7 @@ namespace Tests
         string Quantity(string text)
         {
             var field = (InputField)ui.buy1155Panel.Get("inputField");
-            field.TypeText(text);
+            Type(field, text);
             ui.buy1155Panel.submitBtn.Press();
             EngineHost.Tick();
             return ((Transform)ui.buy1155Panel.Get("toastMsg")).GetChild(0).GetComponent<Text>().text;
@@ -258,20 +265,20 @@ namespace Tests
             OpenQuantity(7);
             Quantity("2");
             var emailToast = (Transform)ui.infoPanel.GetComponent<InfoPanel>().Get("validatorToast");
-            Field(0).TypeText("Ana");
-            Field(1).TypeText("ana.mail.com");
+            Type(Field(0), "Ana");
+            Type(Field(1), "ana.mail.com");
             EngineHost.Tick();
             Assert.Equal(1, Alpha(emailToast));
-            Field(2).TypeText("0123456789");
-            Field(3).TypeText("1 Main Street");
+            Type(Field(2), "0123456789");
+            Type(Field(3), "1 Main Street");
             EngineHost.Run(1.2f);
             Assert.False(Confirm.interactable);
 
-            Field(1).TypeText("ana@mail.com");
-            Field(3).TypeText("");
+            Type(Field(1), "ana@mail.com");
+            Type(Field(3), "");
             EngineHost.Run(0.3f);
             Assert.False(Confirm.interactable);
-            Field(3).TypeText("1 Main Street");
+            Type(Field(3), "1 Main Street");
             EngineHost.Run(0.3f);
             Assert.True(Confirm.interactable);
 
@@ -286,9 +293,9 @@ namespace Tests
         {
             OpenQuantity(7);
             Quantity("2");
-            Field(2).TypeText("0123456789");
+            Type(Field(2), "0123456789");
             Assert.Equal("0123456789", Field(2).text);
-            Field(2).TypeText("01234567890");
+            Type(Field(2), "01234567890");
             Assert.Equal("", Field(2).text);
         }
     }
