@@ -44,14 +44,19 @@ namespace Host
             var cam = Obj("MainCamera", pivot.transform).Tagged("MainCamera");
             cam.transform.localPosition = new Vector3(0, 0, -3f);
             cam.Add<Camera>();
+            cam.Add<Animator>();
             return rig;
         }
 
-        /// <summary>The CaldemexManager of a scene, linked to the network manager as the scripts expect.</summary>
+        /// <summary>The CaldemexManager of a scene (default position, fade camera, off-screen indicator), linked to the network manager as the scripts expect.</summary>
         static CaldemexManager Caldemex(bool placePlayer = false)
         {
             var manager = Obj("CaldemexManager").Add<CaldemexManager>();
             manager.CheckForDefaultPositionsInStart = placePlayer;
+            manager.defaultPositions = new[] { Obj("DefaultPosition").transform };
+            var fade = Obj("FadeCamera", null, typeof(Camera), typeof(Animator));
+            manager.cameraforFade = fade.Add<Fader>().Set("overlay", Image("FadeOverlay", UI("FadeCanvas", fade.transform).transform));
+            manager.offScreenIndicator = Obj("OffScreenIndicator").Add<OffScreenIndicator>();
             return manager;
         }
     }
