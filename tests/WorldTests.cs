@@ -14,7 +14,7 @@ namespace Tests
         [Fact]
         public void EnteringTheWorldShowsTheGameplayUiWithTheMinimapAndGreysTheNearbyCinema()
         {
-            var output = HostRun.Run(Enter + "show GameplayCanvas\nclick ShortcutButton\nshow ShortcutList\n");
+            var output = HostRun.Run(Enter + "show GameplayCanvas\nclick ShortcutButton\nshow ShortcutList\nwalk Roller\nwait 0.5\nwalk StartPoint\n");
             var screen = HostRun.Shown(output, "show GameplayCanvas");
             Assert.Contains("BackButton [button]", screen);
             Assert.Contains("Minimap", screen);
