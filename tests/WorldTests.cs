@@ -28,7 +28,7 @@ namespace Tests
         public void ABuildingIsEnteredAndLeftBackToItsCheckpoint()
         {
             var output = HostRun.Run(Enter + "walk OfficeEntrance\nwait 2\nshow BackButton\nwalk BackTrigger\nwait 2\n"
-                + "click ShortcutButton\nshow ShortcutList\n");
+                + "walk StartPoint\nclick BackButton\nwait 1.5\nclick ShortcutButton\nshow ShortcutList\n");
             Assert.Contains("Last Checkpoint Received => Office", output);
             Assert.Contains("OfficeButton [button disabled]", HostRun.Shown(output, "show ShortcutList"));
             Assert.DoesNotContain("EXCEPTION", output);
