@@ -8,8 +8,7 @@ namespace Tests
 {
     public class WorldTests
     {
-        const string Enter = "type NameField Talro\nclick ConnectButton\nwait 2\ncall \"Player [connId=0]\" CustomCharacterController.INIT\n"
-            + "call SceneLogic SceneLogic.Save_Scene_Name_ToStack Environment\ncall SceneLogic SceneLogic.Load_Scene\nwait 1\n";
+        const string Enter = "type NameField Talro\nclick ConnectButton\nwait 5\nclick EnterWorldButton\nwait 2\n";
 
         [Fact]
         public void EnteringTheWorldShowsTheGameplayUiWithTheMinimapAndGreysTheNearbyCinema()
@@ -22,6 +21,16 @@ namespace Tests
             Assert.Contains("CinemaFrame [image none alpha 0.4]", list);
             Assert.Contains("ShoppingmallButton [button]", list);
             Assert.DoesNotContain("EXCEPTION", output);
+        }
+
+        [Fact]
+        public void ExitReturnsToTheLoginSceneAndRemovesTheChat()
+        {
+            var output = HostRun.Run("type NameField Talro\nclick ConnectButton\nwait 5\nshow ChatCanvas\nclick ExitButton\nwait 1\nshow\n");
+            Assert.Contains("Starting Scene => WalletLogin", output.Substring(output.IndexOf("> click ExitButton")));
+            var screen = HostRun.Shown(output, "show");
+            Assert.Contains("LoginCanvas", screen);
+            Assert.DoesNotContain("ChatPanel", screen);
         }
 
         [Fact]

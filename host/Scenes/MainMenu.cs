@@ -31,6 +31,8 @@ namespace Host
             var customize = Button("CustomizeButton", menu.transform, "Customize", ui, nameof(MainMenuUIManager.ShowCustomizationPanel), true);
             var enter = Button("EnterWorldButton", menu.transform, "Enter World", ui, nameof(MainMenuUIManager.ShowLoadingScreen));
             Bind(enter.onClick, ui, nameof(MainMenuUIManager.Enter_World_Btn));
+            var exit = Button("ExitButton", menu.transform, "Exit", DestroyThingsOnLogout.instance, nameof(DestroyThingsOnLogout.RemoveObjs));
+            Bind(exit.onClick, ui, nameof(MainMenuUIManager.Exit));
             var wait = Text("WaitText", menu.transform, "Please wait...");
             var balance = Obj("Balance", menu.transform).Add<BalanceOfScript>();
             balance.textObj = Text("BalanceText", balance.transform);
