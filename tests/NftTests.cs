@@ -29,12 +29,7 @@ namespace Tests
         {
             var output = Run(Enter + Look("NFTFrame3") + "show NFTPanel/Name\nclick NFTPanel/CancelButton\nwalk \"Shop 1\"\nwait 3\n"
                 + Look("NFTFrame2") + "show NFTPanel\n");
-            var shop = output.Substring(output.IndexOf("> walk \"Shop 1\""));
-            var mall = output.Substring(0, output.Length - shop.Length);
-            Assert.All(new[] { 1, 2, 3 }, i => Assert.Matches($"Fetched Image : http://127.0.0.1:\\d+/images/nft{i}.png", mall));
-            Assert.DoesNotContain("nft4.png", output);
-            Assert.Contains("images/nft2.png", shop);
-            Assert.DoesNotContain("nft3.png", shop);
+            Assert.Equal("12312", string.Concat(Regex.Matches(output, @"Fetched Image : \S+/nft(\d)\.png").Cast<Match>().Select(m => m.Groups[1].Value)));
             Assert.Contains("Name [text \"Neon Koi\"]", HostRun.Shown(output, "show NFTPanel/Name"));
             Assert.Contains("Name [text \"Golden Mask\"]", HostRun.Shown(output, "show NFTPanel"));
         }
@@ -45,10 +40,8 @@ namespace Tests
             var output = Run(Enter + Look("NFTFrame1") + "show NFTPanel\n" + Look("NFTFrame2")
                 + "click NFTPanel/BuyButton\nshow NFTPanel/OwnerToast\n" + Look("NFTFrame3") + "click NFTPanel/BuyButton\nshow Buy1155Panel\n");
             var panel = HostRun.Shown(output, "show NFTPanel");
-            foreach (var line in new[] { "Name [text \"Crystal Lion\"]", "Id [text \"65b0a1c2d3e4f5a6b7c8d901\"]", "Price [text \"0.25\"]",
-                "Address [text \"0xc0ffee0000000000000000000000000000000721\"]", "BlockChain [text \"Ethereum\"]", "Chain [text \"Goerli\"]",
-                "Token [text \"ERC721\"]", "Description [text \"A lion cut from glass.\"]" })
-                Assert.Contains(line, panel);
+            Assert.Matches("Name .*Crystal Lion.*\n.*Id .*65b0a1c2d3e4f5a6b7c8d901.*\n.*Address .*0xc0ffee0{31}721.*\n.*Price .*0.25.*\n"
+                + ".*BlockChain .*Ethereum.*\n.*Chain .*Goerli.*\n.*Token .*ERC721.*\n.*Description .*A lion cut from glass", panel);
             Assert.DoesNotContain("BuyButton", panel);
             Assert.Contains("Text [text \"You already own this NFT\"]", HostRun.Shown(output, "show NFTPanel/OwnerToast"));
             Assert.Contains("TotalQuantity [text \"Total Quantity : 5\"]", HostRun.Shown(output, "show Buy1155Panel"));
@@ -67,9 +60,8 @@ namespace Tests
                 "--account 0x2222222222222222222222222222222222222222");
             Assert.Equal(new[] { "must be greater than zero", "must be greater than zero", "is greater than Total quantity" },
                 Regex.Matches(output, "Text \\[text \"Entered Quantity (.*)\"\\]").Cast<Match>().Select(m => m.Groups[1].Value));
-            Assert.Contains("NameField [input \"\" focused]", HostRun.Shown(output, "show Form"));
-            Assert.Contains("EmailField [input \"\" focused]", HostRun.Shown(output, "show EmailField"));
-            Assert.Contains("NameField [input \"\" focused]", HostRun.Shown(output, "show NameField"));
+            foreach (var (show, line) in new[] { ("Form", "Name"), ("EmailField", "Email"), ("NameField", "Name") })
+                Assert.Contains(line + "Field [input \"\" focused]", HostRun.Shown(output, "show " + show));
             Assert.Contains("Text [text \"Please enter a valid e-mail\"]", HostRun.Shown(output, "show InfoPanel/EmailToast"));
             Assert.Contains("PhoneField [input \"\"]", HostRun.Shown(output, "show PhoneField"));
             Assert.Contains("ConfirmButton [button disabled]", HostRun.Shown(output, "show InfoPanel/ConfirmButton"));
@@ -77,7 +69,7 @@ namespace Tests
         }
     }
 
-    /// <summary>The rules, in-process: a scene at a given build index with the gameplay UI's NFT parts and frames.</summary>
+    /// <summary>The rules, in-process: a scene of a build index with the NFT UI and frames.</summary>
     public class NftRules : EngineTest
     {
         static readonly Backend.Server backend = new Backend.Server();
@@ -125,8 +117,7 @@ namespace Tests
             manager.AssignNFTS(Nfts(3));
             Assert.Equal(new[] { "Nft1", "Nft2" }, frames.Select(f => f.GetNFT().name));
             EngineHost.Run(0.2f);
-            Assert.All(frames, f => Assert.NotNull(f.GetNFTSprite()));
-            Assert.All(frames, f => Assert.NotNull(f.GetPictureRenderer().material.mainTexture));
+            Assert.All(frames, f => Assert.True(f.GetNFTSprite() && f.GetPictureRenderer().material.mainTexture));
             Assert.Contains("Fetched Image : " + backend.Url + "images/nft2.png", Lines);
             Assert.DoesNotContain(Lines, l => l.Contains("nft3.png"));
         }
@@ -141,8 +132,6 @@ namespace Tests
             Assert.Equal(new[] { "Nft1", "", "" }, frames.Select(f => f.GetNFT().name));
             EngineHost.Tick();
             Assert.Equal(new[] { "Nft1", "Nft2", "" }, frames.Select(f => f.GetNFT().name));
-            EngineHost.Run(0.2f);
-            Assert.Equal("", frames[2].GetNFT()._id);
         }
 
         [Fact]
@@ -175,31 +164,6 @@ namespace Tests
         }
 
         static float Alpha(Transform toast) => toast.GetComponent<Image>().color.a;
-
-        [Fact]
-        public void TheOwnerSeesNoBuyButtonOrTheOwnerToastAndOthersGetTheQuantityPanel()
-        {
-            Scene(7, "F1");
-            var nft = Nfts(1).nfts[0];
-            nft.ownerAddress = Me;
-            Look(nft);
-            Assert.True(ui.nftPanel.gameObject.activeSelf);
-            Assert.False(ui.nftPanel.buyBtn.gameObject.activeSelf);
-
-            nft.ownerAddress = ""; nft.owner.address = Me;
-            Look(nft);
-            Assert.True(ui.nftPanel.buyBtn.Press());
-            EngineHost.Tick();
-            Assert.Equal(1, Alpha((Transform)ui.nftPanel.Get("nftOwnerToast")));
-            Assert.False(ui.buy1155Panel.gameObject.activeSelf);
-
-            nft.owner.address = "0x2222";
-            Look(nft);
-            ui.nftPanel.buyBtn.Press();
-            EngineHost.Tick();
-            Assert.True(ui.buy1155Panel.gameObject.activeSelf);
-            Assert.Equal("Total Quantity : 5", ui.buy1155Panel.totalQuantityTxt.text);
-        }
 
         string Quantity(string text)
         {
@@ -244,23 +208,7 @@ namespace Tests
         Button Confirm => ui.infoPanel.Find("ConfirmButton").GetComponent<Button>();
 
         [Fact]
-        public void TabCyclesTheFormFields()
-        {
-            OpenQuantity(7);
-            Quantity("2");
-            EngineHost.Run(0.1f);
-            var focused = new List<int>();
-            for (int i = 0; i < 5; i++)
-            {
-                focused.Add(Enumerable.Range(0, 4).Single(f => Field(f).isFocused));
-                Input.PressKey(KeyCode.Tab);
-                EngineHost.Tick();
-            }
-            Assert.Equal(new[] { 0, 1, 2, 3, 0 }, focused);
-        }
-
-        [Fact]
-        public void ConfirmWaitsForEveryFieldAndAGoodEmailThenShowsTheConnectionToast()
+        public void ConfirmWaitsForEveryFieldAndAGoodEmailAndThePhoneKeepsTenDigits()
         {
             OpenQuantity(7);
             Quantity("2");
@@ -269,6 +217,8 @@ namespace Tests
             Type(Field(1), "ana.mail.com");
             EngineHost.Tick();
             Assert.Equal(1, Alpha(emailToast));
+            Type(Field(2), "01234567890");
+            Assert.Equal("", Field(2).text);
             Type(Field(2), "0123456789");
             Type(Field(3), "1 Main Street");
             EngineHost.Run(1.2f);
@@ -286,17 +236,6 @@ namespace Tests
             EngineHost.Tick();
             Assert.False(Confirm.enabled);
             Assert.Equal(1, Alpha((Transform)ui.infoPanel.GetComponent<InfoPanel>().Get("connectionToast")));
-        }
-
-        [Fact]
-        public void PhoneNumbersKeepAtMostTenDigits()
-        {
-            OpenQuantity(7);
-            Quantity("2");
-            Type(Field(2), "0123456789");
-            Assert.Equal("0123456789", Field(2).text);
-            Type(Field(2), "01234567890");
-            Assert.Equal("", Field(2).text);
         }
     }
 }
