@@ -11,7 +11,7 @@ namespace Tests
             var output = HostRun.Run("type NameField Talro\nclick ConnectButton\nwait 2\nshow\n", "--account 0x2222222222222222222222222222222222222222");
             Assert.Contains("Authentication Response: Success", output);
             var screen = HostRun.Shown(output, "show");
-            Assert.Contains("Player [connId=0]", screen);
+            Assert.Contains("Player_Talro\n", screen); // spawned, then named after its profile in MainMenu
             Assert.Contains("FreeLookCameraRig(Clone)", screen);
             Assert.Contains("AccountText [text \"0x2222222222222222222222222222222222222222\"]", screen);
             Assert.DoesNotContain("EXCEPTION", output);
