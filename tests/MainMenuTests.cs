@@ -1,5 +1,6 @@
 // J4–J7: the main menu's profile, avatars, character customization and ERC1155 balance.
 using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests
@@ -14,6 +15,13 @@ namespace Tests
             var output = HostRun.Run(Login + input, args);
             Assert.DoesNotContain("EXCEPTION", output);
             return output;
+        }
+
+        /// <summary>body, bodyColor, hair, shirt, pant, shoes of the first player JSON after marker.</summary>
+        static string Choices(string output, string marker)
+        {
+            var json = JObject.Parse(Regex.Match(output.Substring(output.IndexOf(marker)), "\\{.*?\\}").Value);
+            return string.Join(",", System.Array.ConvertAll(new[] { "body", "bodyColor", "hair", "shirt", "pant", "shoes" }, k => (string)json[k]));
         }
 
         [Fact]
@@ -71,8 +79,8 @@ namespace Tests
             var hair = HostRun.Shown(output, "show HairPanel");
             Assert.Contains("HairButton0 [button, image FemaleHair0]", hair);
             Assert.Contains("HairButton1 [button, image FemaleHair1]\n    Selected", hair);
-            Assert.Contains("\"body\":0,\"bodyColor\":0,\"hair\":2,\"shirt\":0,\"pant\":2,\"shoes\":0}", output.Substring(output.IndexOf("Saving Character settings")));
-            Assert.Matches("\\[peer Bobby\\] <- RpcDoStuff\\(\\{.*\"body\":0,\"bodyColor\":0,\"hair\":2,\"shirt\":0,\"pant\":2,\"shoes\":0\\}\\)", output);
+            Assert.Equal("0,0,2,0,2,0", Choices(output, "Saving Character settings"));
+            Assert.Equal("0,0,2,0,2,0", Choices(output, "[peer Bobby] <- RpcDoStuff("));
             Assert.Contains("  FemaleBody\n    Hair2\n    Skin [colour RGBA(0.900, 0.750, 0.600, 1.000)]\n    Shirt [material Shirt0]\n    Pants [material Pants2]\n    Shoes [material Shoes0]",
                 HostRun.Shown(output, "show Player_Talro"));
             Assert.Equal("PlayerHolder\n", output.Substring(output.LastIndexOf("> show PlayerHolder\n") + 20));
@@ -91,7 +99,7 @@ namespace Tests
             var panel = HostRun.Shown(output, "show CustomizationPanel");
             Assert.Contains("BodyButton1 [button]\n      Text [text \"Male\"]\n      Selected", panel);
             Assert.Contains("ColorButton2 [button]\n      Selected", panel);
-            Assert.Contains("\"body\":1,\"bodyColor\":2,\"hair\":1,\"shirt\":2,\"pant\":1,\"shoes\":1}", output);
+            Assert.Equal("1,2,1,2,1,1", Choices(output, "Saving Character settings"));
             Assert.Equal("PlayerHolder\n", HostRun.Shown(output, "show PlayerHolder"));
             Assert.Contains("  MaleBody\n    Hair1\n    Skin [colour RGBA(0.400, 0.250, 0.150, 1.000)]\n    Shirt [material Shirt2]",
                 HostRun.Shown(output, "show Player_Talro"));
@@ -101,13 +109,12 @@ namespace Tests
         public void RandomizedPartsAreTheOnesSaved()
         {
             var output = Run("wait 4\nclick CustomizeButton\nclick RandomizeButton\nclick SaveButton\nwait 0.5\nshow Player_Talro\n");
-            var saved = Regex.Match(output.Substring(output.IndexOf("Saving Character settings")), "\"bodyColor\":(\\d),\"hair\":(\\d),\"shirt\":(\\d),\"pant\":(\\d),\"shoes\":(\\d)\\}");
-            Assert.True(saved.Success);
+            var saved = Choices(output, "Saving Character settings").Split(',');
             var player = HostRun.Shown(output, "show Player_Talro");
-            Assert.Contains($"    Hair{saved.Groups[2]}\n", player);
-            Assert.Contains($"Shirt [material Shirt{saved.Groups[3]}]", player);
-            Assert.Contains($"Pants [material Pants{saved.Groups[4]}]", player);
-            Assert.Contains($"Shoes [material Shoes{saved.Groups[5]}]", player);
+            Assert.Contains($"    Hair{saved[2]}\n", player);
+            Assert.Contains($"Shirt [material Shirt{saved[3]}]", player);
+            Assert.Contains($"Pants [material Pants{saved[4]}]", player);
+            Assert.Contains($"Shoes [material Shoes{saved[5]}]", player);
         }
     }
 }

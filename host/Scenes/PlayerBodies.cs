@@ -39,7 +39,7 @@ namespace Host
         {
             var materials = new Material[Choices];
             for (int i = 0; i < Choices; i++)
-                materials[i] = new Material(Shader.Find("Standard")) { name = name + i, mainTexture = new Texture2D(4, 4) { name = name + i } };
+                materials[i] = new Material { name = name + i, mainTexture = new Texture2D(4, 4) { name = name + i } };
             return new PlayerBodyItem { itemMaterials = materials, itemSkinnedRenderer = Obj(name, body.transform).Add<SkinnedMeshRenderer>() };
         }
     }
