@@ -43,6 +43,7 @@ namespace Host
             var image = go.GetComponent<Image>();
             if (image != null && (image.sprite != null || image.color.a < 1))
                 notes.Add($"image {(image.sprite != null ? image.sprite.name : "none")}" + Alpha(image.color) + (image.enabled ? "" : " off"));
+            if (go.GetComponent<Animator>()?.GetBool("Open") == true) notes.Add("animator Open");
             foreach (var tmp in go.GetComponents<TMPro.TMP_Text>()) notes.Add($"text \"{tmp.text}\"");
             return notes;
         }

@@ -419,6 +419,7 @@ public class ChatMenuUI : NetworkBehaviour
     [ClientRpc]
     void ShowOnClients(string Message)
     {
+        NetworkServer.SendRpcToPeers(nameof(ShowOnClients), Message);
         if(Message!=null)
         {
             GameObject go = Instantiate(ChatHistoryGO, ParentofSpawningChatHistory.transform);
@@ -436,6 +437,7 @@ public class ChatMenuUI : NetworkBehaviour
     [TargetRpc]
     void ShowOnClient_Individually(NetworkConnection target, List<string> Chat,string NameOfSender)
     {
+        if (NetworkServer.SendRpcToPeer(target, nameof(ShowOnClient_Individually), Chat, NameOfSender)) return;
         if (target.connectionId != NetworkConnection.LocalConnectionId) return;
 
         Debug.LogError("entered here 1");

@@ -8,8 +8,8 @@ public class SingleChatBoxTxt : MonoBehaviour
 
     public void CallForinstantiate()
     {
-        ChatMenuUI.instance.GetIndividual_ChatHistory(Btn_Name);
         ChatMenuUI.instance.InstantiateChatBox(Btn_Name);
+        ChatMenuUI.instance.GetIndividual_ChatHistory(Btn_Name);
 
         ShowNotification(false);
     }

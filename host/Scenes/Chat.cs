@@ -17,6 +17,9 @@ namespace Host
             var menuObj = UI("ChatMenu", root.transform);
             menuObj.Add<NetworkIdentity>();
             var menu = menuObj.Add<ChatMenuUI>();
+            var cursor = menuObj.Add<ChatUiBtn>();
+            cursor.cursorTexture = new Texture2D(32, 32) { name = "HandCursor" };
+            cursor.NotAllowedCursorTexture = new Texture2D(32, 32) { name = "NotAllowedCursor" };
             var holder = UI("ChatHolder", menuObj.transform);
             holder.Add<Animator>();
             var window = UI("Chat", holder.transform, active: false);

@@ -149,6 +149,8 @@ namespace UnityEngine.UI
             ActivateInputField();
         }
 
+        protected override void OnClick() => ActivateInputField(); // a click on a selected field focuses it again
+
         public override void OnDeselect(BaseEventData eventData)
         {
             DeactivateInputField();
