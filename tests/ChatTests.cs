@@ -17,19 +17,21 @@ namespace Tests
         public void PublicMessagesReachEveryoneColouredAndEscapedAndTheChatOpensClosesAndNotifies()
         {
             var output = HostRun.Run(Login + TwoPeers + "show Players\ntype MessageField Hello <b>all</b>\nclick SendButton\n"
-                + "type MessageField Second\nclick MessageField\nkey Return\npeer Bobby say Hi <i>you</i>\nshow ChatHolder\n"
-                + "click CloseChatButton\npeer Carla say ping\nshow Chat\npeer Bobby leave\nshow Content\nshow Players\n");
+                + "type MessageField Second\nclick MessageField\nkey Return\npeer Bobby say Hi <i>you</i>\nshow ChatHolder\nshow Chat\n"
+                + "click CloseChatButton\npeer Carla say ping\nshow ChatHolder\nshow Chat\npeer Bobby leave\nshow Content\nshow Players\n");
             var players = HostRun.Shown(output, "show Players");
             Assert.Contains("Name [text \"Bobby\"]", players);
             Assert.Contains("Name [text \"Carla\"]", players);
             Assert.DoesNotContain("Talro", players);
             Assert.Contains("[peer Carla] <- ShowOnClients(<color=red>Talro:</color> Hello <\u200Bb>all<\u200B/b>)", output);
             Assert.Contains("[peer Bobby] <- ShowOnClients(<color=red>Talro:</color> Second)", output);
-            var open = HostRun.Shown(output, "show ChatHolder");
-            Assert.Contains("ChatHolder [animator Open]", open);
-            Assert.DoesNotContain(" ChatButton", open);
+            var after = output.Substring(output.IndexOf("> click CloseChatButton"));
+            Assert.Contains("animator Open]", HostRun.Shown(output, "show ChatHolder"));
+            Assert.DoesNotContain("animator Open", HostRun.Shown(after, "show ChatHolder"));
+            var open = HostRun.Shown(output, "show Chat");
+            Assert.DoesNotContain("\n  ChatButton", open);
             Assert.Contains("[text \"<color=blue>Bobby:</color> Hi <\u200Bi>you<\u200B/i>\"]", open);
-            var closed = HostRun.Shown(output, "show Chat");
+            var closed = HostRun.Shown(after, "show Chat");
             Assert.Contains("ChatButton [button]\n    Text [text \"Chat\"]\n    Notification", closed);
             Assert.Contains("<color=blue>Carla:</color> ping", closed);
             var history = HostRun.Shown(output, "show Content");
