@@ -71,6 +71,7 @@ public class DecorPlacement : MonoBehaviour
 
                 PlacementManager.instance.Check_Shop_ItemListForDuplicates(arrayname, index.ToString());
                 GameConfiguration.SetShopItemKeyValueforPlacementSave(PlacementManager.instance.currentProppertyData.PropertyName, "Player", arrayname, index.ToString(), Itemtypeid.ToString(), decordata.sub_ID.ToString(), 1);
+                PlacementManager.instance.shopPlacementSaveData = GameConfiguration.ShopPlacementDecorKeyLoad(PlacementManager.instance.currentProppertyData.PropertyName);
                 foreach (ShopPlacementSavedItem Item in PlacementManager.instance.shopPlacementSaveData.shopPlacementSaveItem)
                 {
                     if (Item.ArrayName == placementSaveItem.ArrayName && Item.ItemTypeID == placementSaveItem.ItemTypeID && Item.ArrayIndex == placementSaveItem.ArrayIndex)

@@ -20,7 +20,7 @@ namespace Host
             Image("Crosshair", canvas);
             ui.SittingButton = Button("SitButton", canvas, "Sit");
             ui.exitSittingButton = Button("ExitSitButton", canvas, "Exit");
-            ui.furnitureCustomizationButton = Button("CustomizeButton", canvas, "Customize");
+            ui.furnitureCustomizationButton = Button("CustomizeFurnitureButton", canvas, "Customize");
             foreach (var b in new[] { ui.SittingButton, ui.exitSittingButton, ui.furnitureCustomizationButton }) b.gameObject.SetActive(false);
         }
 
