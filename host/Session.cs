@@ -118,7 +118,10 @@ namespace Host
                 if (t.name != parts[0]) continue;
                 var found = t;
                 for (int i = 1; i < parts.Length && found != null; i++)
-                    found = found.Cast<Transform>().FirstOrDefault(c => c.name == parts[i] && c.gameObject.activeInHierarchy);
+                {
+                    var n = parts[i].Split('#'); // "name#k": the k-th (from 0) active child of that name
+                    found = found.Cast<Transform>().Where(c => c.name == n[0] && c.gameObject.activeInHierarchy).Skip(n.Length > 1 ? int.Parse(n[1]) : 0).FirstOrDefault();
+                }
                 if (found != null) return found.gameObject;
             }
             throw new HostError($"no active object '{path}'");

@@ -143,16 +143,24 @@ namespace Host
             categories.name = "ItemCategories";
             categories.categories = new ItemCategory[catNames.Length];
             for (int c = 0; c < catNames.Length; c++)
-                categories.categories[c] = new ItemCategory { cat_name = catNames[c], cat_index = c, sub_items = new[] { Item(c, 0), Item(c, 1), Item(c, 2) } };
+                categories.categories[c] = new ItemCategory { cat_name = catNames[c], cat_index = c, cat_sprite = Icon(catNames[c]), sub_items = new[] { Item(c, 0), Item(c, 1), Item(c, 2) } };
             return categories;
         }
 
         /// <summary>Item i of category c: "Chair_1" etc.; chairs are single seats (ids from 10), sofas double (from 20).</summary>
         static DecorItem Item(int c, int i) => new DecorItem
         {
-            sub_name = catNames[c] + "_" + i, sub_ID = i, Main_Cat_ID = c, sub_price = prices[i], Purchased = i == 0 ? 1 : 0,
+            sub_name = catNames[c] + "_" + i, sub_sprite = Icon(catNames[c] + "_" + i), sub_ID = i, Main_Cat_ID = c, sub_price = prices[i], Purchased = i == 0 ? 1 : 0,
             id_For_Sit = new[] { 10 * (c + 1) }, sub_objectPrefab = DecorPrefab(c, i), nft = new Nft(),
         };
+
+        /// <summary>A blank placeholder sprite named after what it shows.</summary>
+        static UnityEngine.Sprite Icon(string name)
+        {
+            var s = UnityEngine.Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), Vector2.zero);
+            s.name = name;
+            return s;
+        }
 
         static GameObject DecorPrefab(int c, int i)
         {
