@@ -119,8 +119,8 @@ namespace Host
                 var found = t;
                 for (int i = 1; i < parts.Length && found != null; i++)
                 {
-                    var n = parts[i].Split('#'); // "name#k": the k-th (from 0) active child of that name
-                    found = found.Cast<Transform>().Where(c => c.name == n[0] && c.gameObject.activeInHierarchy).Skip(n.Length > 1 ? int.Parse(n[1]) : 0).FirstOrDefault();
+                    var nth = parts[i].Split('#'); // "name#N": the N-th active child of that name
+                    found = found.Cast<Transform>().Where(c => c.name == nth[0] && c.gameObject.activeInHierarchy).Skip(nth.Length > 1 ? int.Parse(nth[1]) - 1 : 0).FirstOrDefault();
                 }
                 if (found != null) return found.gameObject;
             }
