@@ -126,3 +126,77 @@ namespace Tests
         }
     }
 }
+
+namespace Tests
+{
+    public class DecorTests
+    {
+        const string Enter = "type NameField Talro\nclick ConnectButton\nwait 2\ncall \"Player [connId=0]\" CustomCharacterController.INIT\n"
+            + "call SceneLogic SceneLogic.Save_Scene_Name_ToStack Environment\ncall SceneLogic SceneLogic.Load_Scene\nwait 1\n";
+        const string Office = Enter + "walk OfficeEntrance\nwait 2\n";
+        const string Sofa = "aim 20_0\nwait 0.2\nclick CustomizeFurnitureButton\nwait 0.3\n";
+
+        static string Data() => System.IO.Path.Combine(System.IO.Path.GetTempPath(), "decor-test-" + System.Guid.NewGuid().ToString("N"));
+
+        [Fact]
+        public void J20_AFreeSeatIsTakenAndLeftWhileOnesHeldByPeersAreNot()
+        {
+            var output = HostRun.Run("peer join Bobby\npeer join Cara\n" + Office + "peer Bobby sit 10\naim 10\nwait 0.2\nshow GameplayCanvas\n"
+                + "peer Cara sit 20_0\naim 20_0\nwait 0.2\nclick SitButton\nshow GameplayCanvas\nclick ExitSitButton\nwait 0.2\nshow CustomizeFurnitureButton\n");
+            Assert.DoesNotContain("SitButton", HostRun.Shown(output, "show GameplayCanvas"));
+            Assert.Contains("ExitSitButton [button]", output.Substring(output.IndexOf("> click SitButton")));
+            Assert.DoesNotContain("EXCEPTION", output);
+        }
+
+        [Fact]
+        public void J21_J22_ChoosingAnotherItemReplacesItAndIsRestoredOnComingBack()
+        {
+            var data = Data();
+            var output = HostRun.Run(Office + Sofa + "show ItemMenu\nclick ItemMenu/Content/DecorButton(Clone)#2\nwait 0.2\nshow Sofa_1(Clone)\n"
+                + "walk BackTrigger\nwait 2\nwalk OfficeEntrance\nwait 2\nshow PlacementManager\n", "--data " + data);
+            Assert.Contains("DecorButton(Clone) [button, image Sofa_2]", HostRun.Shown(output, "show ItemMenu"));
+            Assert.Contains("Sofa_1(Clone)", HostRun.Shown(output, "show Sofa_1(Clone)"));
+            Assert.Contains("IndexofPlacemenArrayIndex : 1", output.Substring(output.LastIndexOf("> walk OfficeEntrance")));
+            var saved = System.IO.File.ReadAllText(System.IO.Path.Combine(data, "ConfigurationData", "OfficeData", "OfficePlacementsettingsfiles.SAM"));
+            Assert.Contains("\"ArrayName\":\"Sofa\",\"ArrayIndex\":\"0\",\"ItemTypeID\":\"1\",\"itemID\":\"1\"", saved);
+            Assert.DoesNotContain("EXCEPTION", output);
+        }
+
+        const string Shop = Enter + "walk ShoppingmallEntrance\nwait 2\nwalk \"Shop 1\"\nwait 2\naim Table_0(Clone)\nwait 0.2\nshow GameplayCanvas\n";
+
+        [Fact]
+        public void J22_TheShopOwnerDecoratesAndTheChangeIsUploaded()
+        {
+            var owner = HostRun.Run(Shop + "click CustomizeFurnitureButton\nwait 0.3\nclick ItemMenu/Content/DecorButton(Clone)#2\nwait 0.5\n");
+            Assert.Contains("CustomizeFurnitureButton [button]", HostRun.Shown(owner, "show GameplayCanvas"));
+            Assert.Contains("Shop Edit Successfully : {\"success\":true", owner);
+            Assert.Contains("\\\"ArrayName\\\":\\\"Table\\\",\\\"ArrayIndex\\\":\\\"0\\\",\\\"ItemTypeID\\\":\\\"2\\\",\\\"itemID\\\":\\\"1\\\"", owner);
+        }
+
+        [Fact]
+        public void J22_AVisitorToTheShopGetsNoCustomizeButton()
+        {
+            var visitor = HostRun.Run(Shop, "--account 0x2222222222222222222222222222222222222222");
+            Assert.DoesNotContain("CustomizeFurnitureButton", HostRun.Shown(visitor, "show GameplayCanvas"));
+        }
+
+        [Fact]
+        public void J23_J24_BuyingTakesThePriceOnlyWhenTheCoinsSufficeAndSavesThePurchase()
+        {
+            var data = Data();
+            const string buy2 = "click ItemMenu/Content/DecorButton(Clone)#2/Lock/BuyButton\n", buy3 = "click ItemMenu/Content/DecorButton(Clone)#3/Lock/BuyButton\n";
+            var output = HostRun.Run(Office + Sofa + buy2 + "show ItemPurchasePanel\nclick ConfirmButton\nshow ItemMenu\n" + buy3 + "show Coins\nclick ConfirmButton\n"
+                + buy3 + "click CancelButton\nshow ItemMenu/Content\n", "--data " + data);
+            Assert.Contains("Coins [text \"999999\"]", HostRun.Shown(output, "show ItemPurchasePanel"));
+            var menu = HostRun.Shown(output, "show ItemMenu");
+            Assert.Equal(1, menu.Split(new[] { "BuyButton" }, System.StringSplitOptions.None).Length - 1);
+            Assert.Contains("Coins [text \"999499\"]", HostRun.Shown(output, "show Coins"));
+            Assert.Contains("BuyButton", HostRun.Shown(output, "show ItemMenu/Content"));
+            Assert.DoesNotContain("ItemPurchasePanel", HostRun.Shown(output, "show ItemMenu/Content"));
+            var prefs = System.IO.File.ReadAllText(System.IO.Path.Combine(data, "PlayerPrefs.json"));
+            Assert.Contains("\"Player_Office_1_1\": 1", prefs);
+            Assert.Contains("\"EthereumCoin\": 999499.0", prefs);
+            Assert.Contains("\"itemTypeID\":\"1\",\"itemID\":\"1\"", System.IO.File.ReadAllText(System.IO.Path.Combine(data, "ConfigurationData", "OfficeData", "OfficeDecorDataFile.SAM")));
+        }
+    }
+}
