@@ -157,8 +157,8 @@ namespace Tests
             Assert.Contains("DecorButton(Clone) [button, image Sofa_2]", HostRun.Shown(output, "show ItemMenu"));
             Assert.Contains("Sofa_1(Clone)", HostRun.Shown(output, "show Sofa_1(Clone)"));
             Assert.Contains("IndexofPlacemenArrayIndex : 1", output.Substring(output.LastIndexOf("> walk OfficeEntrance")));
-            var saved = System.IO.File.ReadAllText(System.IO.Path.Combine(data, "ConfigurationData", "OfficeData", "OfficePlacementsettingsfiles.SAM"));
-            Assert.Contains("\"ArrayName\":\"Sofa\",\"ArrayIndex\":\"0\",\"ItemTypeID\":\"1\",\"itemID\":\"1\"", saved);
+            var saved = Assert.Single(JsonUtility.FromJson<PlacementSaveData>(System.IO.File.ReadAllText(System.IO.Path.Combine(data, "ConfigurationData", "OfficeData", "OfficePlacementsettingsfiles.SAM"))).placementsaveitem);
+            Assert.Equal(("Sofa", "0", "1", "1"), (saved.ArrayName, saved.ArrayIndex, saved.ItemTypeID, saved.itemID));
             Assert.DoesNotContain("EXCEPTION", output);
         }
 
@@ -194,9 +194,10 @@ namespace Tests
             Assert.Contains("BuyButton", HostRun.Shown(output, "show ItemMenu/Content"));
             Assert.DoesNotContain("ItemPurchasePanel", HostRun.Shown(output, "show ItemMenu/Content"));
             var prefs = System.IO.File.ReadAllText(System.IO.Path.Combine(data, "PlayerPrefs.json"));
-            Assert.Contains("\"Player_Office_1_1\": 1", prefs);
-            Assert.Contains("\"EthereumCoin\": 999499.0", prefs);
-            Assert.Contains("\"itemTypeID\":\"1\",\"itemID\":\"1\"", System.IO.File.ReadAllText(System.IO.Path.Combine(data, "ConfigurationData", "OfficeData", "OfficeDecorDataFile.SAM")));
+            Assert.Matches("\"Player_Office_1_1\":\\s*\"?1\\b", prefs);
+            Assert.Matches("\"EthereumCoin\":\\s*\"?999499\\b", prefs);
+            var bought = Assert.Single(JsonUtility.FromJson<DecorSaveData>(System.IO.File.ReadAllText(System.IO.Path.Combine(data, "ConfigurationData", "OfficeData", "OfficeDecorDataFile.SAM"))).decorSaveItems);
+            Assert.Equal(("Office", "1", "1"), (bought.propertyId, bought.itemTypeID, bought.itemID));
         }
     }
 }
