@@ -59,8 +59,7 @@ public class TicketPurchaseScreen : MonoBehaviour
     Transform timeSlotsParent;
     bool isDropDownOpen;
     /// <summary>
-    /// Sibling index of the highlighted slot button, used as an index into movieSlots when
-    /// confirming.
+    /// Index in movieSlots of the highlighted slot button's slot, used when confirming.
     /// </summary>
     int movieSlotId;
 
@@ -224,10 +223,10 @@ public class TicketPurchaseScreen : MonoBehaviour
 
         ticket.GetChild(5).GetChild(0).GetComponent<Text>().text=ticketsAvailability[slot];
         
-        movieSlotId = slot;
+        string date = dateDropDown.GetChild(0).GetComponent<Text>().text;
+        movieSlotId = movieSlots.IndexOf(movieSlots.FindAll(s => s.startTime.Split(new[]{'T'})[0] == date)[slot]);
 
-        // Indexes the full movieSlots list with the button index, not the date-filtered list.
-        availableTickets=movieSlots[slot].totalTickets;
+        availableTickets=movieSlots[movieSlotId].totalTickets;
 
     }
 

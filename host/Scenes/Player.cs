@@ -32,6 +32,7 @@ namespace Host
             controller.Set("getURL", Api + "players/");
             PlayerBodies(player, controller);
             PlayerSharing(player, controller);
+            PlayerCinema(player, controller);
             return playerPrefab = player;
         }
 

@@ -79,7 +79,7 @@ namespace Backend
                 using (var reader = new StreamReader(req.InputStream, Encoding.UTF8))
                     form = HttpUtility.ParseQueryString(reader.ReadToEnd());
 
-            if (path[0] == "images") { ReplyBytes(ctx, 200, "image/png", File.ReadAllBytes(Path.Combine(dataDir, "images", "blank.png"))); return; }
+            if (path[0] == "images") { var image = Path.Combine(dataDir, "images", Path.GetFileName(path.Last())); ReplyBytes(ctx, 200, "image/png", File.ReadAllBytes(File.Exists(image) ? image : Path.Combine(dataDir, "images", "blank.png"))); return; }
             JToken answer;
             lock (gate) answer = Route(req.HttpMethod, path, query, form);
             if (answer == null) Reply(ctx, 404, new JObject { ["success"] = false, ["message"] = "Not found" });
