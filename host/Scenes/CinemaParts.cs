@@ -89,7 +89,7 @@ namespace Host
                 Obj("SmallPoster" + i, small, typeof(MeshRenderer));
             }
             cinema.Set("moviePosterParent", big).Set("movieSmallPosterParent", small);
-            Obj("TicketCounterDesk", null, new Vector3(40, 0, 30)).Box(new Vector3(4, 1, 1));
+            Obj("TicketCounterDesk", null, new Vector3(40, 0, 33)).Box(new Vector3(4, 1, 1));
             Obj("NFTContractManager").Add<NFTContractManager>().tokenText = Text("TokenText", Canvas("ContractCanvas"));
         }
 
@@ -105,9 +105,9 @@ namespace Host
         static void Cinema()
         {
             EventSystemObject();
+            Caldemex();
             var ui = GameplayUI();
             DecorCinemaSeats();
-            Caldemex();
 
             Obj("CinemaScreen", null, new Vector3(0, 3, 12), typeof(MeshRenderer));
             Obj("MoviePoster", null, new Vector3(-6, 2, 12), typeof(MeshRenderer)).Add<MoviePoster>().movieInfo = MovieArt();

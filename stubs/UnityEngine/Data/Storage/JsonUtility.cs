@@ -67,7 +67,7 @@ namespace UnityEngine
 
         static JObject Parse(string json)
         {
-            try { return JToken.Parse(json) as JObject ?? throw new ArgumentException("JSON must represent an object type."); }
+            try { return JToken.ReadFrom(new JsonTextReader(new System.IO.StringReader(json)) { DateParseHandling = DateParseHandling.None }) as JObject ?? throw new ArgumentException("JSON must represent an object type."); }
             catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message); }
         }
 
