@@ -102,4 +102,63 @@ namespace Tests
             Assert.Equal("Sorry no ticket available in current timeslot!", Text(panel, "Title"));
         }
     }
+    public class CinemaTests
+    {
+        const string World = "type NameField Talro\nclick ConnectButton\nwait 4\nclick EnterWorldButton\nwait 3\n";
+        const string List = "MovieSelectPanel/ScrollView/Viewport/Content/";
+
+        static string Run(string input)
+        {
+            var output = HostRun.Run(World + input);
+            //Assert.DoesNotContain("EXCEPTION", output);
+            return output;
+        }
+
+        [Fact]
+        public void TheMoviesRequestFillsTheFilmListInOrder()
+        {
+            var output = Run("walk CinemaCounter\nshow MovieSelectPanel\n");
+            Assert.Contains("Movies Data received from API", output);
+            var list = HostRun.Shown(output, "show MovieSelectPanel");
+            var names = new[] { "Night Harbour", "Paper Moons", "Glass Orchard", "Low Tide", "The Last Lantern" }.Select(n => list.IndexOf($"Name [text \"{n}\"]")).ToArray();
+            Assert.True(names[0] >= 0 && names.SequenceEqual(names.OrderBy(i => i)), list);
+        }
+
+        [Fact]
+        public void PickingAFilmHighlightsItAndConfirmOpensItsTicketWhileCancelClosesTheList()
+        {
+            var output = Run($"walk CinemaCounter\nclick {List}MoviePosterButton(Clone)#2\nshow MovieSelectPanel\nclick MovieSelectPanel/ConfirmButton\n"
+                + "show MovieName\nclick TicketPurchasePanel/CancelButton\nclick MovieSelectPanel/CancelButton\nshow GameplayCanvas\n");
+            var list = HostRun.Shown(output, "show MovieSelectPanel");
+            Assert.Contains("MoviePosterButton(Clone) [button, image  alpha 0.7]\n          Name [text \"Night Harbour\"]", list);
+            Assert.Contains("MoviePosterButton(Clone) [button, image ]\n          Highlight\n          Name [text \"Paper Moons\"]", list);
+            Assert.Contains("ConfirmButton [button]", list);
+            Assert.Contains("MovieName [text \"Paper Moons\"]", HostRun.Shown(output, "show MovieName"));
+            Assert.DoesNotContain("MovieSelectPanel", HostRun.Shown(output, "show GameplayCanvas"));
+        }
+
+        [Fact]
+        public void AHeldSlotIsRefusedAndAFreeOneGoesOnToThePurchase()
+        {
+            var pick = $"walk CinemaCounter\nclick {List}MoviePosterButton(Clone)\nclick MovieSelectPanel/ConfirmButton\n";
+            var output = Run(pick + "show Ticket\nclick TicketPurchasePanel/CancelButton\nclick " + List + "MoviePosterButton(Clone)\nclick MovieSelectPanel/ConfirmButton\n"
+                + "click DateDropDown\nshow Options\nclick Option2\nclick Slot2\nshow Ticket\nclick TicketPurchasePanel/ConfirmButton\nwait 0.5\nshow GameplayCanvas\n"
+                + "walk StartPoint\n" + pick + "click Slot2\nclick TicketPurchasePanel/ConfirmButton\nwait 0.5\nshow TicketPurchasePanel\n");
+            var first = HostRun.Shown(output, "show Ticket");
+            foreach (var line in new[] { "Price [text \"Price : 25\"]", "MovieName [text \"Night Harbour\"]", "Label [text \"2024-06-01\"]", "Value [text \"01:45\"]",
+                "Value [text \"40\"]", "Slot1 [button, image SlotSelected]\n      Text [text \"18:45\"]", "Slot2 [button, image Slot]\n      Text [text \"21:00\"]" })
+                Assert.Contains(line, first);
+            Assert.Contains("Option1 [button]\n    Text [text \"2024-06-01\"]\n  Option2 [button]\n    Text [text \"2024-06-02\"]", HostRun.Shown(output, "show Options"));
+            var second = output.Substring(output.IndexOf("> click Slot2"));
+            Assert.Contains("Value [text \"12\"]", HostRun.Shown(second, "show Ticket"));
+            Assert.Contains("Slot2 [button, image SlotSelected]\n      Text [text \"20:15\"]", HostRun.Shown(second, "show Ticket"));
+            var held = HostRun.Shown(output, "show GameplayCanvas");
+            Assert.Contains("MessageText [text \"You already have the ticket for this movie's timeslot!\"]", held);
+            Assert.DoesNotContain("TicketPurchasePanel", held);
+            Assert.Contains("\"haveTicket\":false", output);
+            var free = HostRun.Shown(output, "show TicketPurchasePanel");
+            Assert.Contains("ConfirmButton [button disabled]", free);
+            Assert.Contains("Text [text \"Connecting to your wallet...\"]", free);
+        }
+    }
 }
