@@ -110,7 +110,7 @@ namespace Tests
         static string Run(string input)
         {
             var output = HostRun.Run(World + input);
-            //Assert.DoesNotContain("EXCEPTION", output);
+            Assert.DoesNotContain("EXCEPTION", output);
             return output;
         }
 
@@ -159,6 +159,22 @@ namespace Tests
             var free = HostRun.Shown(output, "show TicketPurchasePanel");
             Assert.Contains("ConfirmButton [button disabled]", free);
             Assert.Contains("Text [text \"Connecting to your wallet...\"]", free);
+        }
+        [Fact]
+        public void TheTicketListLeadsIntoTheCinemaWhereTheCutsceneGivesControlBack()
+        {
+            var output = Run("walk CinemaEntrance\nwait 1\nshow PurchasedMoviesPanel\nclick PurchasedMoviesPanel/ScrollView/Viewport/Content/TicketMovieButton(Clone)#2\n"
+                + "click PurchasedMoviesPanel/ConfirmButton\nwait 2\nshow Player_Talro\nshow GameplayCanvas\nwait 4\nshow Player_Talro\nshow\n");
+            var list = HostRun.Shown(output, "show PurchasedMoviesPanel");
+            Assert.Contains("Title [text \"Data Fetched Successfully!\"]", list);
+            Assert.Equal(2, list.Split('\n').Count(l => l.Contains("TicketMovieButton(Clone)")));
+            Assert.Contains("CutsceneCamera", HostRun.Shown(output, "show Player_Talro"));
+            Assert.DoesNotContain("Crosshair", HostRun.Shown(output, "show GameplayCanvas"));
+            var after = output.Substring(output.LastIndexOf("> wait 4"));
+            Assert.DoesNotContain("CutsceneCamera", HostRun.Shown(after, "show Player_Talro"));
+            var scene = HostRun.Shown(after, "show");
+            foreach (var part in new[] { "BackTrigger", "Crosshair", "FreeLookCameraRig(Clone)", "MoviePoster" }) Assert.Contains(part, scene);
+            Assert.DoesNotContain("CinemaCutsceneController", scene);
         }
     }
 }

@@ -126,7 +126,7 @@ namespace Host
             fader.Set("overlay", Image("Overlay", fade));
             cut.Set("cutsceneObj", scene).Set("cutsceneFader", fader).Set("cutSceneDuration", 3f)
                 .Set("cutscenePlayerObj", Obj("CutscenePath", scene.transform, new Vector3(0, 0, -6)));
-            cut.crossHair = Image("CrossHair", fade).gameObject;
+            cut.crossHair = canvas.Find("Crosshair").gameObject;
             cut.faderObj = Image("LoadFade", fade).gameObject;
             cut.backTriggerObj = Obj("BackTrigger", null, new Vector3(0, 0, -14)).Tagged("Back");
             cut.backTriggerObj.Box(new Vector3(3, 3, 1), true);
