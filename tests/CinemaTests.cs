@@ -161,10 +161,11 @@ namespace Tests
             Assert.Contains("Text [text \"Connecting to your wallet...\"]", free);
         }
         [Fact]
-        public void TheTicketListLeadsIntoTheCinemaWhereTheCutsceneGivesControlBack()
+        public void TheTicketListLeadsIntoTheCinemaWhereTheCutsceneGivesControlBackAndFullScreenToggles()
         {
             var output = Run("walk CinemaEntrance\nwait 1\nshow PurchasedMoviesPanel\nclick PurchasedMoviesPanel/ScrollView/Viewport/Content/TicketMovieButton(Clone)#2\n"
-                + "click PurchasedMoviesPanel/ConfirmButton\nwait 2\nshow Player_Talro\nshow GameplayCanvas\nwait 4\nshow Player_Talro\nshow\n");
+                + "click PurchasedMoviesPanel/ConfirmButton\nwait 2\nshow Player_Talro\nshow GameplayCanvas\nwait 4\nshow Player_Talro\nshow\n"
+                + "aim 1\nwait 0.3\nclick SitButton\nclick FullScreenButton\nshow GameplayCanvas\nclick FullScreenButton\nshow FullScreenButton\n");
             var list = HostRun.Shown(output, "show PurchasedMoviesPanel");
             Assert.Contains("Title [text \"Data Fetched Successfully!\"]", list);
             Assert.Equal(2, list.Split('\n').Count(l => l.Contains("TicketMovieButton(Clone)")));
@@ -175,6 +176,8 @@ namespace Tests
             var scene = HostRun.Shown(after, "show");
             foreach (var part in new[] { "BackTrigger", "Crosshair", "FreeLookCameraRig(Clone)", "MoviePoster" }) Assert.Contains(part, scene);
             Assert.DoesNotContain("CinemaCutsceneController", scene);
+            Assert.Contains("  FullScreen\n  FullScreenButton [button, image ExitFullScreen]\n    Text [text \"Exit Screen\"]", HostRun.Shown(after, "show GameplayCanvas"));
+            Assert.Contains("FullScreenButton [button, image EnterFullScreen]\n  Text [text \"Full Screen\"]", HostRun.Shown(after, "show FullScreenButton"));
         }
     }
 }
