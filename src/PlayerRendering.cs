@@ -48,6 +48,7 @@ public class PlayerRendering : NetworkBehaviour
         if (isLocalPlayer)
             return;
 
+        if (videoTex == null) videoTex = new Texture2D(640, 480);
         videoTex.LoadRawTextureData(data);
         videoTex.Apply();
 

@@ -104,6 +104,7 @@ public class ScreenSharing : NetworkBehaviour
         if (isLocalPlayer)
             return;
 
+        if (videoTex == null) videoTex = new Texture2D(640, 480);
         videoTex.LoadRawTextureData(data);
         videoTex.Apply();
 

@@ -35,6 +35,7 @@ public class WebCamRender : MonoBehaviour
             backCam.Play();
         }
         GameplayUIManager.instance.swithcScreenButton.transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text = "Stop Video Share";
+        Invoke("SendVideoData", 0.001f);
     }
 
     void SendVideoData()
