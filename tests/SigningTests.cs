@@ -1,5 +1,6 @@
-// J30: signing and verifying a message, random keys.
+// J30: signing and verifying a message, random keys; hand IK.
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
@@ -30,5 +31,29 @@ namespace Tests
             Assert.True(key.All(char.IsLetterOrDigit));
             Assert.NotEqual(key, SignatureHandler.GenerateRandomkey());
         }
-    }
+    
+        [Fact]
+        public void OnlyTheActiveHandFollowsItsTargetAndAllLetGoWhenOff()
+        {
+            var body = new GameObject("Body");
+            var animator = body.AddComponent<Animator>();
+            animator.runtimeAnimatorController = new RuntimeAnimatorController();
+            var ik = body.AddComponent<IKControl>();
+            ik.rightHandObj = new GameObject("R").transform;
+            ik.rightHandObj.position = new Vector3(1, 2, 3);
+            ik.leftHandObj = new GameObject("L").transform;
+            ik.lookObj = new GameObject("Look").transform;
+
+            ik.ActivateRight(true);
+            EngineHost.Run(0.1f);
+            Assert.Equal(new Vector3(1, 2, 3), animator.GetIKPosition(AvatarIKGoal.RightHand));
+            Assert.Equal(1f, animator.GetIKPositionWeight(AvatarIKGoal.RightHand));
+            Assert.Equal(0f, animator.GetIKPositionWeight(AvatarIKGoal.LeftHand));
+            Assert.Equal(1f, animator.GetLookAtWeight());
+            ik.ActiveBoth(false);
+            EngineHost.Run(0.1f);
+            Assert.Equal(0f, animator.GetIKPositionWeight(AvatarIKGoal.RightHand));
+            Assert.Equal(0f, animator.GetLookAtWeight());
+        }
+}
 }
