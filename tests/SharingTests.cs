@@ -50,7 +50,7 @@ namespace Tests
             Child<MeshRenderer>(screen.transform).gameObject.SetActive(false);
             var manager = new GameObject("NetworkManager").AddComponent<NetworkManager>();
             manager.playerPrefab = prefab;
-            manager.StartHost();
+            manager.StartClient();
             var bob = NetworkServer.ConnectPeer("Bob");
             EngineHost.Run(0.3f);
             var mine = NetworkClient.localPlayer.gameObject;
