@@ -9,6 +9,32 @@ namespace Tests
 {
     public class SharingTests : EngineTest
     {
+        internal const string Enter = "type NameField Talro\nclick ConnectButton\nwait 5\nclick EnterWorldButton\nwait 2\n";
+
+        [Fact]
+        public void TheWebcamSwitchesOnAndOffAndAPeersFramesShowOnItsPlayerUntilItStops()
+        {
+            var output = HostRun.Run(Enter + "click SwitchScreenButton\nshow SwitchScreenButton\nshow Player_Talro\nclick SwitchScreenButton\nshow Player_Talro/Slot4\n"
+                + "peer join Bobby\npeer Bobby webcam on\nshow \"Player [connId=1]\"\npeer Bobby webcam off\nshow GameplayCanvas\nshow\n");
+            Assert.Contains("Text [text \"Stop Video Share\"]", HostRun.Shown(output, "show SwitchScreenButton"));
+            var mine = HostRun.Shown(output, "show Player_Talro");
+            Assert.Contains("WebCamScreen [texture WebCamTexture 640x480]", mine);
+            Assert.DoesNotContain("RemoteScreen", mine);
+            Assert.Contains("SwitchScreenButton [button]\n    Text [text \"Video Share\"]", HostRun.Shown(output, "show GameplayCanvas"));
+            Assert.Contains("RemoteScreen [texture Texture2D 640x480]", HostRun.Shown(output, "show \"Player [connId=1]\""));
+            Assert.DoesNotContain("WebCamScreen", HostRun.Shown(output, "show"));
+            Assert.DoesNotContain("EXCEPTION", output);
+        }
+
+        [Fact]
+        public void TheShareButtonTogglesItsLabel()
+        {
+            var output = HostRun.Run(Enter + "click ShareScreenButton\nshow ShareScreenButton\nclick ShareScreenButton\nshow GameplayCanvas\n");
+            Assert.Contains("Text [text \"Stop Sharing\"]", HostRun.Shown(output, "show ShareScreenButton"));
+            Assert.Contains("ShareScreenButton [button]\n    Text [text \"Share\"]", HostRun.Shown(output, "show GameplayCanvas"));
+            Assert.DoesNotContain("EXCEPTION", output);
+        }
+
         [Fact]
         public void TheShareToggleSharesStopsAndRefusesWithAFadingToast()
         {

@@ -8,6 +8,14 @@ namespace Tests
     public class SigningTests : EngineTest
     {
         [Fact]
+        public void AHandIkBodyHoldsItsTargetsWhileActive()
+        {
+            var output = HostRun.Run(SharingTests.Enter + "call IKBody IKControl.ActiveBoth true\nshow IKBody\ncall IKBody IKControl.ActiveBoth false\nshow IKBody\n");
+            Assert.Contains("IKBody [hands at (2.40, 1.20, 2.30) (1.60, 1.20, 2.30)]", output);
+            Assert.Contains("IKBody\n  RightHandTarget", output.Substring(output.IndexOf("ActiveBoth false")));
+        }
+
+        [Fact]
         public void ExecuteSignsAndVerifiesTheMessage()
         {
             SignatureHandler.Execute("hello world");
