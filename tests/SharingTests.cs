@@ -14,7 +14,7 @@ namespace Tests
         [Fact]
         public void TheWebcamSwitchesOnAndOffAndAPeersFramesShowOnItsPlayerUntilItStops()
         {
-            var output = HostRun.Run(Enter + "click SwitchScreenButton\nshow SwitchScreenButton\nshow Player_Talro\nclick SwitchScreenButton\nshow Player_Talro/Slot4\n"
+            var output = HostRun.Run(Enter + "click SwitchScreenButton\nshow SwitchScreenButton\nshow Player_Talro\nclick SwitchScreenButton\n"
                 + "peer join Bobby\npeer Bobby webcam on\nshow \"Player [connId=1]\"\npeer Bobby webcam off\nshow GameplayCanvas\nshow\n");
             Assert.Contains("Text [text \"Stop Video Share\"]", HostRun.Shown(output, "show SwitchScreenButton"));
             var mine = HostRun.Shown(output, "show Player_Talro");

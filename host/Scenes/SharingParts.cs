@@ -37,7 +37,7 @@ namespace Host
         /// <summary>The webcam screen at child 5 (WebCamRender off until switched on), its remote-frame renderer at its child 1.</summary>
         static void PlayerSharing(GameObject player, CustomCharacterController controller)
         {
-            while (player.transform.childCount < 5) Obj("Slot" + player.transform.childCount, player.transform);
+            while (player.transform.childCount < 5) Obj("Part" + player.transform.childCount, player.transform);
             var screen = Obj("WebCamScreen", player.transform, new Vector3(0, 2.4f, 0)).Inactive();
             screen.transform.SetSiblingIndex(5);
             screen.Add<MeshRenderer>();
