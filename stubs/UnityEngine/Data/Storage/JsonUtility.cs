@@ -27,7 +27,8 @@ namespace UnityEngine
         static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
         static Type ElementType(Type t) => t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
         static IEnumerable<System.Reflection.FieldInfo> FieldsOf(Type t) =>
-            SerializationRules.AllFields(t).Where(SerializationRules.IsSerializedField).Reverse().GroupBy(f => f.Name).Select(g => g.First());
+            SerializationRules.AllFields(t).Where(SerializationRules.IsSerializedField).GroupBy(f => f.DeclaringType).Reverse().SelectMany(g => g)
+                .GroupBy(f => f.Name).Select(g => g.First());
 
         static JToken Write(object v, Type t, int depth)
         {
