@@ -104,7 +104,7 @@ namespace Tests
     }
     public class CinemaTests
     {
-        const string World = "type NameField Talro\nclick ConnectButton\nwait 4\nclick EnterWorldButton\nwait 3\n";
+        const string World = HostRun.EnterWorld + "wait 1\n";
         const string List = "MovieSelectPanel/ScrollView/Viewport/Content/";
 
         static string Run(string input)

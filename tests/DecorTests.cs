@@ -131,8 +131,7 @@ namespace Tests
 {
     public class DecorTests
     {
-        const string Enter = "type NameField Talro\nclick ConnectButton\nwait 2\ncall \"Player [connId=0]\" CustomCharacterController.INIT\n"
-            + "call SceneLogic SceneLogic.Save_Scene_Name_ToStack Environment\ncall SceneLogic SceneLogic.Load_Scene\nwait 1\n";
+        const string Enter = HostRun.EnterWorld;
         const string Office = Enter + "walk OfficeEntrance\nwait 2\n";
         const string Sofa = "aim 20_0\nwait 0.2\nclick CustomizeFurnitureButton\nwait 0.3\n";
 

@@ -34,6 +34,9 @@ namespace Tests
     /// <summary>Runs the host program with input lines and returns what it printed.</summary>
     public static class HostRun
     {
+        /// <summary>Sign in as Talro, wait for the main menu, enter the world.</summary>
+        public const string EnterWorld = "type NameField Talro\nclick ConnectButton\nwait 5\nclick EnterWorldButton\nwait 2\n";
+
         public static string Run(string input, string args = "")
         {
             var dir = AppDomain.CurrentDomain.BaseDirectory;

@@ -13,7 +13,7 @@ namespace Tests
     /// <summary>The jobs, through the host as a player would.</summary>
     public class NftJobs
     {
-        const string Enter = "type NameField Talro\nclick ConnectButton\nwait 4\nclick EnterWorldButton\nwait 3\nwalk ShoppingmallEntrance\nwait 3\n";
+        const string Enter = HostRun.EnterWorld + "wait 1\nwalk ShoppingmallEntrance\nwait 3\n";
         static string Look(string frame) => $"aim {frame}\nwait 0.5\nclick NftButton\n";
 
         static string Run(string input, string args = "")

@@ -9,7 +9,7 @@ namespace Tests
 {
     public class SharingTests : EngineTest
     {
-        internal const string Enter = "type NameField Talro\nclick ConnectButton\nwait 5\nclick EnterWorldButton\nwait 2\n";
+        internal const string Enter = HostRun.EnterWorld;
 
         [Fact]
         public void TheWebcamSwitchesOnAndOffAndAPeersFramesShowOnItsPlayerUntilItStops()

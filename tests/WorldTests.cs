@@ -8,7 +8,7 @@ namespace Tests
 {
     public class WorldTests
     {
-        const string Enter = "type NameField Talro\nclick ConnectButton\nwait 5\nclick EnterWorldButton\nwait 2\n";
+        const string Enter = HostRun.EnterWorld;
 
         [Fact]
         public void EnteringTheWorldShowsTheGameplayUiWithTheMinimapAndGreysTheNearbyCinema()
