@@ -196,7 +196,6 @@ namespace UnityEngine
                 if (Time.time >= d.at) { pendingDestroy.Remove(d); DestroyNow(d.obj); }
             SceneManagement.SceneManager.ProcessPendingLoad();
             Input.EndFrame();
-            Time.EndFrame();
         }
 
         static bool Runs(Component c) => !c.destroyed && c.enableCalled && c.owner != null && c.owner.activeInHierarchy && IsEnabled(c);

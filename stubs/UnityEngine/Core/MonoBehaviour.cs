@@ -22,11 +22,6 @@ namespace UnityEngine
             return co;
         }
         public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)FindMethod(methodName).Invoke(this, null));
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.finished = true; }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var co in Loop.coroutines) if (co.owner == this && co.Root == routine) co.finished = true;
-        }
         public void StopAllCoroutines()
         {
             foreach (var co in Loop.coroutines) if (co.owner == this) co.finished = true;
@@ -35,9 +30,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) => Loop.invokes.Add(new Loop.PendingInvoke(this, FindMethod(methodName), Time.time + time, -1));
         public void InvokeRepeating(string methodName, float time, float repeatRate)
             => Loop.invokes.Add(new Loop.PendingInvoke(this, FindMethod(methodName), Time.time + time, repeatRate));
-        public void CancelInvoke() => Loop.invokes.RemoveAll(i => i.target == this);
-        public void CancelInvoke(string methodName) => Loop.invokes.RemoveAll(i => i.target == this && i.method.Name == methodName);
-        public bool IsInvoking(string methodName) => Loop.invokes.Exists(i => i.target == this && i.method.Name == methodName);
 
         public static void print(object message) => Debug.Log(message);
 
@@ -55,13 +47,6 @@ namespace UnityEngine
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
-    }
 
     /// <summary>A running coroutine: a stack of enumerators and what the top one waits for.</summary>
     public sealed class Coroutine : YieldInstruction
@@ -74,9 +59,8 @@ namespace UnityEngine
         float resumeAt;
         int yieldedFrame;
         bool yieldedAtEnd;
-        internal IEnumerator Root;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; Root = routine; stack.Push(routine); }
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
 
         bool Ready(Phase phase)
         {
@@ -107,8 +91,7 @@ namespace UnityEngine
                 if (finished) return;
                 if (!more) { stack.Pop(); continue; }
                 var y = top.Current;
-                if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { stack.Push(nested); continue; }
-                if (y is CustomYieldInstruction custom) { stack.Push(custom); continue; }
+                if (y is IEnumerator nested) { stack.Push(nested); continue; }
                 waiting = y;
                 yieldedFrame = Time.frameCount;
                 yieldedAtEnd = phase == Phase.EndOfFrame;

@@ -12,13 +12,10 @@ namespace UnityEngine
         bool done;
         public bool isDone => done;
         public float progress => done ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed;
         internal void SetDone()
         {
             if (done) return;
             done = true;
-            completed?.Invoke(this);
         }
     }
 }
@@ -32,7 +29,6 @@ namespace UnityEngine.SceneManagement
         internal int handle;
         public string name => SceneManager.Registered(handle)?.name ?? (handle == SceneManager.DontDestroyScene ? "DontDestroyOnLoad" : "");
         public int buildIndex => SceneManager.Registered(handle)?.buildIndex ?? -1;
-        public bool isLoaded => handle != 0 && handle == SceneManager.CurrentHandle;
         public bool IsValid() => handle != 0;
     }
 
@@ -56,7 +52,6 @@ namespace UnityEngine.SceneManagement
         internal static void Reset() { entries.Clear(); handles.Clear(); CurrentHandle = 0; pending = null; sceneLoaded = null; }
         internal static Entry Registered(int handle) => handles.TryGetValue(handle, out var e) ? e : null;
         internal static Scene SceneFromHandle(int handle) => new Scene { handle = handle };
-        public static int sceneCountInBuildSettings => entries.Count;
 
         public static Scene GetActiveScene() => new Scene { handle = CurrentHandle };
 

@@ -54,11 +54,6 @@ namespace UnityEngine
         {
             foreach (var c in new List<Transform>(children)) c.SetParent(null, true);
         }
-        public bool IsChildOf(Transform p)
-        {
-            for (var t = this; t != null; t = t.parentTransform) if (t == p) return true;
-            return false;
-        }
         public Transform Find(string n)
         {
             var t = this;
@@ -95,7 +90,6 @@ namespace UnityEngine
             set => m_LocalRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => m_LocalRotation = Quaternion.Euler(value); }
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
