@@ -64,7 +64,8 @@ namespace Backend
                 try { Handle(ctx); }
                 catch (Exception e)
                 {
-                    Reply(ctx, 500, new JObject { ["success"] = false, ["message"] = e.Message });
+                    // the answer may fail too when the caller is gone (the host stopping mid-request)
+                    try { Reply(ctx, 500, new JObject { ["success"] = false, ["message"] = e.Message }); } catch (Exception) { }
                 }
             }
         }
