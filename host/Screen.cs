@@ -1,5 +1,5 @@
 // The host's "show" (the screen): the active hierarchy with names, texts, input texts, button
-// state, image sprite and alpha, and panels hidden by a zero scale.
+// state, image sprite and alpha, an animator's last played state, and panels hidden by a zero scale.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -46,6 +46,8 @@ namespace Host
             if (image != null && (image.sprite != null || image.color.a < 1))
                 notes.Add($"image {(image.sprite != null ? image.sprite.name : "none")}" + Alpha(image.color) + (image.enabled ? "" : " off"));
             if (go.GetComponent<Animator>()?.GetBool("Open") == true) notes.Add("animator Open");
+            var played = go.GetComponent<Animator>()?.PlayedState;
+            if (!string.IsNullOrEmpty(played)) notes.Add($"animator played {played}");
             foreach (var tmp in go.GetComponents<TMPro.TMP_Text>()) notes.Add($"text \"{tmp.text}\"");
             var tex = go.GetComponent<MeshRenderer>()?.sharedMaterial?.mainTexture;
             if (tex != null) notes.Add($"texture {tex.GetType().Name} {tex.width}x{tex.height}");

@@ -1,5 +1,5 @@
 // The host's session: starts the engine and the backend stand-in, registers the scenes, and carries
-// out the player's input lines (type, click, call, key, hold, aim, walk, wait, show, peer, quit).
+// out the player's input lines (type, click, call, key, hold, aim, hover, walk, wait, show, peer, quit).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -70,6 +70,7 @@ namespace Host
                     case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); break;
                     case "hold": Input.SetAxis(words[1], float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture)); break;
                     case "aim": Aim(Find(words[1])); break;
+                    case "hover": Hover(Find(words[1])); return true;
                     case "walk": Walk(Find(words[1])); break;
                     case "peer": Peer(words, line); break;
                     default: Print($"unknown command '{words[0]}'"); return true;
@@ -151,9 +152,26 @@ namespace Host
             var method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
                 .FirstOrDefault(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Length == (arg == null ? 0 : 1))
                 ?? throw new HostError($"no public method {target}");
-            var args = arg == null ? null : new[] { Convert.ChangeType(arg, method.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
+            var args = arg == null ? null : new[] { Argument(arg, method.GetParameters()[0].ParameterType) };
             try { method.Invoke(component, args); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+        }
+
+        /// <summary>A UI event's static argument: for an object or component parameter, the named object (or its component of that type); else the text converted.</summary>
+        static object Argument(string arg, Type type)
+        {
+            if (type == typeof(GameObject)) return Find(arg);
+            if (typeof(Component).IsAssignableFrom(type)) return Find(arg).GetComponent(type) ?? throw new HostError($"'{arg}' has no {type.Name}");
+            try { return Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture); }
+            catch (Exception e) when (e is InvalidCastException || e is FormatException || e is OverflowException) { throw new HostError($"'{arg}' is not a {type.Name}"); }
+        }
+
+        /// <summary>Moves the pointer onto the object, runs a frame step, and prints the cursor image now set.</summary>
+        void Hover(GameObject go)
+        {
+            (EventSystem.current ?? throw new HostError("no event system")).Hover(go);
+            EngineHost.Run(0.1f, Frame);
+            Print("cursor " + (Cursor.CurrentTexture != null ? Cursor.CurrentTexture.name : "system"));
         }
 
         void Key(KeyCode key)

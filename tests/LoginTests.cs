@@ -44,5 +44,15 @@ namespace Tests
             Assert.Contains("Disconnect", output);
             Assert.Contains("Authentication Response: Success", output);
         }
+
+        [Fact]
+        public void TheChatsExitInTheWorldBringsBackAnEmptyFocusedLoginWhereANewNameSignsIn()
+        {
+            var output = HostRun.Run(HostRun.EnterWorld + "click ChatButton\nclick DisconnectButton\nwait 1\nshow LoginCanvas\n"
+                + "type NameField Petra\nclick ConnectButton\nwait 1\n");
+            Assert.Contains("NameField [input \"\" focused]", HostRun.Shown(output, "show LoginCanvas"));
+            Assert.Contains("Authentication Request: Petra", output);
+            Assert.DoesNotContain("EXCEPTION", output);
+        }
     }
 }

@@ -52,7 +52,7 @@ namespace Tests
         {
             string Submit(string n) => $"type QuantityField {n}\nclick Buy1155Panel/SubmitButton\nshow Buy1155Panel/QuantityToast\n";
             var output = Run(Enter.Replace("Talro", "Bobby") + "walk \"Shop 1\"\nwait 3\n" + Look("NFTFrame2") + "click NFTPanel/BuyButton\n"
-                + Submit("0") + Submit("-1") + Submit("11") + "type QuantityField 4\nclick Buy1155Panel/SubmitButton\nwait 0.2\nshow Form\n"
+                + Submit("0") + Submit("-1") + Submit("1x1") + "type QuantityField 4\nclick Buy1155Panel/SubmitButton\nwait 0.2\nshow Form\n"
                 + "key Tab\nshow EmailField\nkey Tab\nkey Tab\nkey Tab\nshow NameField\n"
                 + "type NameField Bobby\ntype EmailField bobby.mail.com\nshow InfoPanel/EmailToast\ntype PhoneField 01234567890\nshow PhoneField\n"
                 + "type PhoneField 0123456789\ntype AddressField \"2 High Street\"\nwait 0.5\nshow InfoPanel/ConfirmButton\n"

@@ -1,5 +1,7 @@
 // J8–J12: entering the world, buildings and the way back, fast travel, properties and shops, small world pieces.
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -24,13 +26,26 @@ namespace Tests
         }
 
         [Fact]
-        public void ExitReturnsToTheLoginSceneAndRemovesTheChat()
+        public void ExitReturnsToTheLoginSceneRemovesTheChatAndSigningInAgainTakesTheNewName()
         {
-            var output = HostRun.Run("type NameField Talro\nclick ConnectButton\nwait 5\nshow ChatCanvas\nclick ExitButton\nwait 1\nshow\n");
+            var output = HostRun.Run("type NameField Talro\nclick ConnectButton\nwait 5\nshow ChatCanvas\nclick ExitButton\nwait 1\nshow\n"
+                + "type NameField Petra\nclick ConnectButton\nwait 5\nshow Player_Petra\n");
             Assert.Contains("Starting Scene => WalletLogin", output.Substring(output.IndexOf("> click ExitButton")));
             var screen = HostRun.Shown(output, "show");
             Assert.Contains("LoginCanvas", screen);
             Assert.DoesNotContain("ChatPanel", screen);
+            Assert.DoesNotContain("Player_Talro", screen);
+            Assert.Contains("Authentication Request: Petra", output);
+            Assert.StartsWith("Player_Petra\n", HostRun.Shown(output, "show Player_Petra"));
+            Assert.DoesNotContain("EXCEPTION", output);
+        }
+
+        [Fact]
+        public void HoveringAUsableGreyedOrPlainObjectSetsTheHandNotAllowedOrSystemCursor()
+        {
+            var output = HostRun.Run(Enter + "click ShortcutButton\nhover ShoppingmallButton\nhover CinemaButton\nhover Crosshair\nhover ChatButton\n");
+            Assert.Equal(new[] { "HandCursor", "NotAllowedCursor", "system", "HandCursor" },
+                Regex.Matches(output, "\ncursor (\\S+)").Cast<Match>().Select(m => m.Groups[1].Value));
         }
 
         [Fact]

@@ -17,15 +17,14 @@ namespace Host
             var menuObj = UI("ChatMenu", root.transform);
             menuObj.Add<NetworkIdentity>();
             var menu = menuObj.Add<ChatMenuUI>();
-            var cursor = menuObj.Add<ChatUiBtn>();
-            cursor.cursorTexture = new Texture2D(32, 32) { name = "HandCursor" };
-            cursor.NotAllowedCursorTexture = new Texture2D(32, 32) { name = "NotAllowedCursor" };
+            var cursor = Cursors(menuObj.Add<ChatUiBtn>());
             var holder = UI("ChatHolder", menuObj.transform);
             holder.Add<Animator>();
             var window = UI("Chat", holder.transform, active: false);
 
             var chatButton = Button("ChatButton", window.transform, "Chat", menu, nameof(ChatMenuUI.OpenChat), true);
             var dot = Image("Notification", chatButton.transform, active: false);
+            CursorEvents(chatButton, cursor);
 
             var panel = UI("ChatPanel", window.transform);
             Button("CloseChatButton", panel.transform, "Close", menu, nameof(ChatMenuUI.OpenChat), false);
@@ -41,6 +40,7 @@ namespace Host
             Bind(message.onValueChanged, menu, nameof(ChatMenuUI.ToggleButton));
             Bind(message.onEndEdit, menu, nameof(ChatMenuUI.OnEndEdit));
             Button("PlayersButton", panel.transform, "Players", menu, nameof(ChatMenuUI.ChatBoxOpen_Close));
+            Button("DisconnectButton", panel.transform, "Exit", menu, nameof(ChatMenuUI.ExitButtonOnClick));
 
             var list = UI("PlayerList", panel.transform, active: false);
             var search = Input("SearchField", list.transform, "Search a player...");

@@ -20,11 +20,13 @@ namespace Host
             net.authenticator = auth;
             net.playerPrefab = PlayerPrefab();
             net.onlineScene = Names[1];
+            net.offlineScene = Names[0];
 
             var canvas = Canvas("LoginCanvas");
             var login = Obj("LoginMenu", canvas, typeof(RectTransform)).Add<LoginMenuUI>();
             var name = Input("NameField", login.transform, "Enter your name...");
             name.gameObject.Add<SpecialCharacter>();
+            name.gameObject.Add<CaretPosition>().inputfield = name;
             Bind(name.onEndEdit, auth, nameof(MyChatAuthenticator.SetPlayername));
             Bind(name.onValueChanged, login, nameof(LoginMenuUI.ToggleButtons));
             var connect = Button("ConnectButton", login.transform, "Connect", net, nameof(DradeLorNetworkManager.ConnectClient));
@@ -33,12 +35,11 @@ namespace Host
             login.Set("usernameInput", name).Set("clientButton", connect).Set("errorText", error);
 
             Obj("SceneLogic").Add<SceneLogic>();
-            var cursor = Obj("CursorManager").Add<CursorManager>();
-            cursor.cursorTexture = new Texture2D(32, 32) { name = "HandCursor" };
-            cursor.NotAllowedCursorTexture = new Texture2D(32, 32) { name = "NotAllowedCursor" };
+            Cursors(Obj("CursorManager").Add<CursorManager>());
             var chat = ChatCanvas();
             var logout = Obj("DestroyThingsOnLogout").Add<DestroyThingsOnLogout>();
-            logout.SpawningObjects = new List<GameObject> { chat };
+            logout.SpawningObjects = new List<GameObject> { chat, manager, logout.gameObject };
+            Bind(chat.transform.Find("ChatMenu/ChatHolder/Chat/ChatPanel/DisconnectButton").GetComponent<Button>().onClick, logout, nameof(DestroyThingsOnLogout.RemoveObjs));
             var spawn = Obj("ServerSpawnMan");
             spawn.Add<NetworkIdentity>();
             spawn.Add<ServerSpawnMan>();

@@ -2,6 +2,8 @@
 // in code as its editor scene would hold it (objects, components, serialized fields, UI listeners).
 using System;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -31,5 +33,21 @@ namespace Host
 
         /// <summary>A screen-space canvas root.</summary>
         static Transform Canvas(string name = "Canvas") => Kit.UI(name, null).transform;
+    
+        /// <summary>The cursor images a cursor script holds: blank placeholders named HandCursor and NotAllowedCursor.</summary>
+        static T Cursors<T>(T cursor) where T : Component
+            => cursor.Set("cursorTexture", new Texture2D(32, 32) { name = "HandCursor" }).Set("NotAllowedCursorTexture", new Texture2D(32, 32) { name = "NotAllowedCursor" });
+
+        /// <summary>An EventTrigger on the button: pointer enter calls target.OnMouseEnter(button), pointer exit target.OnMouseExit().</summary>
+        static void CursorEvents(Button button, Component target)
+        {
+            var trigger = button.gameObject.Add<UnityEngine.EventSystems.EventTrigger>();
+            var enter = new UnityEngine.EventSystems.EventTrigger.Entry { eventID = EventTriggerType.PointerEnter };
+            Kit.Bind(enter.callback, target, "OnMouseEnter", button);
+            var exit = new UnityEngine.EventSystems.EventTrigger.Entry { eventID = EventTriggerType.PointerExit };
+            Kit.Bind(exit.callback, target, "OnMouseExit");
+            trigger.triggers.Add(enter);
+            trigger.triggers.Add(exit);
+        }
     }
 }

@@ -57,7 +57,7 @@ namespace Host
             Button Destination(string name, string method)
             {
                 var b = Button(name + "Button", Image(name + "Frame", list.transform).transform, name, path, method);
-                b.gameObject.Add<CursorPasser>();
+                CursorEvents(b, b.gameObject.Add<CursorPasser>());
                 return b;
             }
             var tunnel = Obj("Tunnel", null, new Vector3(0, -500, 0));
@@ -75,7 +75,7 @@ namespace Host
                 backBtn = canvas.Find("BackButton").gameObject,
             };
             Bind(r.shortestpathbtn.onClick, path, nameof(ShortestPathManager.ShortestPathViewOpen));
-            r.shortestpathbtn.gameObject.Add<DynamicButtonCursorSetting>();
+            Cursors(r.shortestpathbtn.gameObject.Add<DynamicButtonCursorSetting>());
             path.shortPathRefernce = r;
             Obj("References").Add<ShortestPathReferences>().shortPathRefernce = r;
 
@@ -86,7 +86,8 @@ namespace Host
             Image("Arrow", minimap.transform).gameObject.Add<MapArrow>();
 
             var shop = UI("ShopManager", canvas).Add<ShopManager>();
-            Button("ShopButton", shop.transform, "Shop", shop, nameof(ShopManager.ShowShopPanel), true).gameObject.Add<ChatUiBtn>();
+            var shopButton = Button("ShopButton", shop.transform, "Shop", shop, nameof(ShopManager.ShowShopPanel), true);
+            CursorEvents(shopButton, Cursors(shopButton.gameObject.Add<ChatUiBtn>()));
             shop.ShopPanel = UI("ShopPanel", shop.transform, false);
             shop.BuyTokenPanel = UI("BuyTokenPanel", shop.transform, false);
             shop.SellTokenPanel = UI("SellTokenPanel", shop.transform, false);

@@ -2,7 +2,9 @@
 // is both the server and the host's own client. StartClient starts the in-process server when none
 // runs (it stands for the game's remote server: stopping the client leaves it running), connects the
 // local client and runs the authenticator; an accepted client loads the online scene, becomes ready
-// and gets its player prefab spawned.
+// and gets its player prefab spawned. A stopped client loads the offline scene. The connection goes
+// with the manager's object: destroying the manager stops its client, and the next manager to wake
+// takes over the running server.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -14,6 +16,7 @@ namespace Mirror
         public static NetworkManager singleton { get; internal set; }
 
         public string onlineScene = "";
+        public string offlineScene = "";
         public NetworkAuthenticator authenticator;
 
         public GameObject playerPrefab;
@@ -24,10 +27,10 @@ namespace Mirror
         {
             if (singleton != null && singleton != this)
             {
-                                Destroy(gameObject);
+                Destroy(gameObject);
                 return;
             }
-            if (singleton == null)
+            if (singleton == null && !NetworkServer.active)
             {
                 NetworkServer.ResetStatics();
                 NetworkClient.ResetStatics();
@@ -36,6 +39,7 @@ namespace Mirror
             singleton = this;
             // The editor fills this in when the authenticator sits on the manager's object.
             if (authenticator == null) authenticator = GetComponent<NetworkAuthenticator>();
+            if (NetworkServer.active && authenticator != null) NetLoop.Safe(authenticator.OnStartServer);
             DontDestroyOnLoad(gameObject);
             NetworkServer.HookScenes();
         }
@@ -48,6 +52,11 @@ namespace Mirror
                 if (!NetworkServer.active) StartServerInternal();
                 ConnectLocalClient();
             });
+        }
+
+        protected internal override void EngineOnDestroy()
+        {
+            if (ReferenceEquals(singleton, this)) StopClient();
         }
 
         public void StopClient() => NetLoop.Run(StopLocalClient);
@@ -108,6 +117,7 @@ namespace Mirror
                 if (authenticator != null) NetLoop.Safe(authenticator.OnStopClient);
                 NetLoop.Safe(OnStopClient);
                 NetworkClient.Shutdown();
+                if (!string.IsNullOrEmpty(offlineScene) && SceneManager.GetActiveScene().name != offlineScene) SceneManager.LoadScene(offlineScene);
             }
             finally { stoppingClient = false; }
         }

@@ -1,8 +1,10 @@
 // Stand-in for the engine's event system (UnityEngine.EventSystems): EventSystem with the current
-// selection, the select and pointer enter/exit handlers, and UIBehaviour. No pointer: the host
-// clicks (Selectable.Press) and hovers (EventSystem.Hover) objects by name.
+// selection, the select and pointer enter/exit handlers, UIBehaviour, and the EventTrigger component
+// (pointer enter/exit entries). No pointer: the host clicks (Selectable.Press) and hovers
+// (EventSystem.Hover) objects by name.
 using System;
 using System.Collections.Generic;
+using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
@@ -68,5 +70,25 @@ namespace UnityEngine.EventSystems
 
         protected internal override void EngineOnEnable() { base.EngineOnEnable(); if (!s_Systems.Contains(this)) s_Systems.Add(this); }
         protected internal override void EngineOnDisable() { base.EngineOnDisable(); s_Systems.Remove(this); }
+    }
+
+    public enum EventTriggerType { PointerEnter = 0, PointerExit = 1 }
+
+    /// <summary>Calls each entry's callback (persistent calls as the editor stores them) on its pointer event.</summary>
+    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
+    {
+        [Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
+        [Serializable] public class Entry { public EventTriggerType eventID; public TriggerEvent callback = new TriggerEvent(); }
+
+        [SerializeField] List<Entry> m_Delegates = new List<Entry>();
+        public List<Entry> triggers { get => m_Delegates; set => m_Delegates = value; }
+
+        public virtual void OnPointerEnter(PointerEventData eventData) => Execute(EventTriggerType.PointerEnter, eventData);
+        public virtual void OnPointerExit(PointerEventData eventData) => Execute(EventTriggerType.PointerExit, eventData);
+
+        void Execute(EventTriggerType id, BaseEventData eventData)
+        {
+            foreach (var entry in triggers) if (entry.eventID == id) entry.callback?.Invoke(eventData);
+        }
     }
 }

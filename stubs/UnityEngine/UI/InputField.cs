@@ -1,6 +1,6 @@
 // Stand-in for the engine's InputField (UnityEngine.UI). Its textComponent shows the text and its
-// placeholder is enabled only while the text is empty; setting text applies the Name content type's
-// rule and the character limit and raises onValueChanged. Selecting the field focuses it; selecting
+// placeholder is enabled only while the text is empty; setting text applies the Name and IntegerNumber
+// content types' rules and the character limit and raises onValueChanged. Selecting the field focuses it; selecting
 // something else ends the edit (onEndEdit).
 using System;
 using System.Text;
@@ -43,7 +43,8 @@ namespace UnityEngine.UI
                 foreach (char ch in value ?? "")
                 {
                     if (m_CharacterLimit > 0 && sb.Length >= m_CharacterLimit) break;
-                    char v = m_ContentType == ContentType.Name ? NameRule(sb.ToString(), ch) : ch;
+                    char v = m_ContentType == ContentType.Name ? NameRule(sb.ToString(), ch)
+                        : m_ContentType == ContentType.IntegerNumber ? ((ch >= '0' && ch <= '9') || (ch == '-' && sb.Length == 0) ? ch : '\0') : ch;
                     if (v != '\0') sb.Append(v);
                 }
                 var result = sb.ToString();
