@@ -42,7 +42,7 @@ namespace Host
         static string Describe(object message)
         {
             if (message is RpcMessage rpc)
-                return $"{rpc.method}({string.Join(", ", rpc.args.Select(a => a is List<string> l ? "[" + string.Join(" | ", l) + "]" : a))})";
+                return $"{rpc.method}({string.Join(", ", rpc.args.Select(a => a is List<string> l ? "[" + string.Join(" | ", l) + "]" : a is byte[] b ? b.Length + " bytes" : a))})";
             var fields = message.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public);
             return message.GetType().Name + " { " + string.Join(", ", fields.Select(f => $"{f.Name} = {f.GetValue(message)}")) + " }";
         }

@@ -302,6 +302,7 @@ public class ChatMenuUI : NetworkBehaviour
     [TargetRpc]
     void Update_IndexOfClient(NetworkConnection target, int index)
     {
+        if (NetworkServer.SendRpcToPeer(target, nameof(Update_IndexOfClient), index)) return;
         if (target.connectionId != NetworkConnection.LocalConnectionId) return;
         IndexOfClient = index;
     }
@@ -325,6 +326,7 @@ public class ChatMenuUI : NetworkBehaviour
     [ClientRpc] 
     public void ShowChatHistoryOnClients(List<string> mesagelist, List<string> ClientNames)
     {
+        NetworkServer.SendRpcToPeers(nameof(ShowChatHistoryOnClients), mesagelist, ClientNames);
         if (mesagelist != null)
         {
             if (ParentofSpawningChatHistory.transform.childCount!=0)
@@ -390,6 +392,7 @@ public class ChatMenuUI : NetworkBehaviour
     [ClientRpc]
     public void ShowChatHistoryOnClients(List<string> mesagelist)
     {
+        NetworkServer.SendRpcToPeers(nameof(ShowChatHistoryOnClients), mesagelist);
         if (mesagelist != null)
         {
             if (ParentofSpawningChatHistory.transform.childCount != 0)
@@ -494,6 +497,7 @@ public class ChatMenuUI : NetworkBehaviour
     [ClientRpc]
     public void DeletetheBtninChatBox(string ClientName, int indexofremovedclient)
     {
+        NetworkServer.SendRpcToPeers(nameof(DeletetheBtninChatBox), ClientName, indexofremovedclient);
         if (ClientName!=null )
         {
             if (ParentofSpawningChatBox.transform.childCount != 0)
@@ -646,6 +650,7 @@ public class ChatMenuUI : NetworkBehaviour
     [TargetRpc]
     public void UpdateChatHistory_ClientSide(NetworkConnection Target, List<string> ChatHistory, string ReceiverName)
     {
+        if (NetworkServer.SendRpcToPeer(Target, nameof(UpdateChatHistory_ClientSide), ChatHistory, ReceiverName)) return;
         if (Target.connectionId != NetworkConnection.LocalConnectionId) return;
         
         

@@ -55,6 +55,7 @@ public class CreatePlayerInstance : NetworkBehaviour
     [ClientRpc]
     void RpcOnFurtherFunction()
     {
+        NetworkServer.SendRpcToPeers(nameof(RpcOnFurtherFunction));
     }
 
     void DeleteExtraPlayers()

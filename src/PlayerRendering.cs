@@ -45,6 +45,7 @@ public class PlayerRendering : NetworkBehaviour
     [ClientRpc]
     void RpcUpdateVideoTexture(byte[] data, NetworkIdentity target)
     {
+        NetworkServer.SendRpcToPeers(nameof(RpcUpdateVideoTexture), data, target);
         if (isLocalPlayer)
             return;
 
@@ -109,6 +110,7 @@ public class PlayerRendering : NetworkBehaviour
     [ClientRpc]
     void WebCamDisableOnAllClients(NetworkIdentity target)
     {
+        NetworkServer.SendRpcToPeers(nameof(WebCamDisableOnAllClients), target);
         Transform screenTransform = target.gameObject.transform.GetChild(5);
         screenTransform.gameObject.SetActive(false);
         screenTransform.GetChild(1).gameObject.SetActive(false);

@@ -99,6 +99,7 @@ public class ScreenSharing : NetworkBehaviour
     [ClientRpc]
     void RpcUpdateVideoTexture(byte[] data, NetworkIdentity target)
     {
+        NetworkServer.SendRpcToPeers(nameof(RpcUpdateVideoTexture), data, target);
         // Set only on the client that called PlayerVideoEnabled with true, so that client ignores
         // its own frame.
         if (isLocalPlayer)

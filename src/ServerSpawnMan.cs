@@ -122,6 +122,7 @@ public class ServerSpawnMan : NetworkBehaviour
     [TargetRpc] // This Rpc Can be Only Called From Server and Executed on Target Client
     public void SetValueOnClient(NetworkConnection sender, int ValueForSitting, int Bool_TruFal)
     {
+        if (NetworkServer.SendRpcToPeer(sender, nameof(SetValueOnClient), ValueForSitting, Bool_TruFal)) return;
         if (sender.connectionId != NetworkConnection.LocalConnectionId) return;
         if (Bool_TruFal == 1)
         {

@@ -1,4 +1,4 @@
-// J28–J29: webcam and screen sharing; the share toggle's branches, frames skipped by their sender.
+// J28–J29: webcam and screen sharing, frames reaching peers; the share toggle's branches, frames skipped by their sender.
 using System.Reflection;
 using Mirror;
 using UnityEngine;
@@ -24,6 +24,17 @@ namespace Tests
             Assert.Contains("RemoteScreen [texture Texture2D 640x480]", HostRun.Shown(output, "show \"Player [connId=1]\""));
             Assert.DoesNotContain("WebCamScreen", HostRun.Shown(output, "show"));
             Assert.DoesNotContain("EXCEPTION", output);
+        }
+
+        [Fact]
+        public void APeerGetsTheLocalWebcamsFramesThenItsDisable()
+        {
+            var output = HostRun.Run(Enter + "peer join Bobby\nclick SwitchScreenButton\nwait 0.1\nclick SwitchScreenButton\nwait 0.1\n");
+            var on = output.Substring(output.IndexOf("> click SwitchScreenButton"));
+            var off = output.Substring(output.LastIndexOf("> click SwitchScreenButton"));
+            Assert.Contains("[peer Bobby] <- RpcUpdateVideoTexture(1228800 bytes, Player_Talro", on.Substring(0, on.Length - off.Length));
+            Assert.Contains("[peer Bobby] <- WebCamDisableOnAllClients(Player_Talro", off);
+            Assert.DoesNotContain("RpcUpdateVideoTexture", off);
         }
 
         [Fact]
