@@ -232,5 +232,6 @@ public class CaldemexManager : MonoBehaviour
         if(characterController) {
             characterController.transform.position = LocationPointManager.instance.GetlastCheckPoint().position;
         }
+        Fading(false);
     }
 }

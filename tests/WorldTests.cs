@@ -117,6 +117,19 @@ namespace Tests
         }
 
         [Fact]
+        public void TheBackButtonInEnvironmentLiftsTheFadeOnceThePlayerStandsAtTheCheckpoint()
+        {
+            using (var session = new Host.Session(new Host.Options { DataDir = DataDir }, System.IO.TextWriter.Null))
+            {
+                session.Start();
+                foreach (var line in (HostRun.EnterWorld + "walk OfficeEntrance\nwait 2\nwalk BackTrigger\nwait 2\nwalk StartPoint\nclick BackButton\nwait 1.5").Split('\n'))
+                    session.Execute(line);
+                Assert.Equal(GameObject.Find("OfficeSpawn").transform.position, GameObject.Find("Player_Talro").transform.position);
+                Assert.Equal("CameraFadeoff", GameObject.Find("FadeCamera").GetComponent<Animator>().PlayedState);
+            }
+        }
+
+        [Fact]
         public void CursorsChangeOverUsableAndGreyedButtons()
         {
             var manager = Build<CursorManager>("CursorManager");
