@@ -22,7 +22,6 @@ namespace Host
             var office = Building(points, "Office", new Vector3(0, 0, -200));
             var cinema = Building(points, "Cinema", new Vector3(40, 0, 45));
             Obj("CinemaCounter", null, new Vector3(40, 0, 30)).Tagged("CinemaCounter").Box(new Vector3(4, 3, 4), true);
-            Obj("BackTrigger", null, new Vector3(-30, 0, 0)).Tagged("Back").Box(new Vector3(3, 3, 3), true);
             var roller = Obj("Roller", null, new Vector3(-20, 0, 20)).Tagged("Roller");
             roller.Box(new Vector3(4, 3, 4), true);
             roller.Add<AutoMoveAndRotate>().rotateDegreesPerSecond = new Vector3(0, 30, 0);
