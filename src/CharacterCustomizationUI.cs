@@ -45,8 +45,12 @@ public class CharacterCustomizationUI : MonoBehaviour
                 CaldemexManager.instance.playerBody = 0;
                 Debug.Log("female");
             }
-            playerbody = CaldemexManager.instance.playerBody; colorIndex = characterController.player.bodyColor; hairIndex = characterController.player.hair;
-            shirtIndex = characterController.player.shirt; pentIndex = characterController.player.pant; shoeIndex = characterController.player.shoes;
+            playerbody = CaldemexManager.instance.playerBody;
+            colorIndex = characterController.player.bodyColor;
+            hairIndex = characterController.player.hair;
+            shirtIndex = characterController.player.shirt;
+            pentIndex = characterController.player.pant;
+            shoeIndex = characterController.player.shoes;
 
 
             PlayerObj.transform.SetParent(playerHolder);
