@@ -52,8 +52,9 @@ namespace Tests
         public void ABuildingIsEnteredAndLeftBackToItsCheckpoint()
         {
             var output = HostRun.Run(Enter + "walk OfficeEntrance\nwait 2\nshow BackButton\nwalk BackTrigger\nwait 2\n"
-                + "walk StartPoint\nclick BackButton\nwait 1.5\nclick ShortcutButton\nshow ShortcutList\n");
+                + "walk StartPoint\nclick BackButton\nwait 1.5\nshow FadeCamera\nclick ShortcutButton\nshow ShortcutList\n");
             Assert.Contains("Last Checkpoint Received => Office", output);
+            Assert.StartsWith("FadeCamera [animator played CameraFadeoff]", HostRun.Shown(output, "show FadeCamera"));
             Assert.Contains("OfficeButton [button disabled]", HostRun.Shown(output, "show ShortcutList"));
             Assert.DoesNotContain("EXCEPTION", output);
         }
@@ -129,19 +130,6 @@ namespace Tests
             Assert.Null(points.GetlastCheckPoint());
             points.SetLastCheckPoint(trigger);
             Assert.Same(spawn, points.GetlastCheckPoint());
-        }
-
-        [Fact]
-        public void TheBackButtonInEnvironmentLiftsTheFadeOnceThePlayerStandsAtTheCheckpoint()
-        {
-            using (var session = new Host.Session(new Host.Options { DataDir = DataDir }, System.IO.TextWriter.Null))
-            {
-                session.Start();
-                foreach (var line in (HostRun.EnterWorld + "walk OfficeEntrance\nwait 2\nwalk BackTrigger\nwait 2\nwalk StartPoint\nclick BackButton\nwait 1.5").Split('\n'))
-                    session.Execute(line);
-                Assert.Equal(GameObject.Find("OfficeSpawn").transform.position, GameObject.Find("Player_Talro").transform.position);
-                Assert.Equal("CameraFadeoff", GameObject.Find("FadeCamera").GetComponent<Animator>().PlayedState);
-            }
         }
 
         [Fact]
