@@ -163,12 +163,25 @@ namespace Tests
 
         const string Shop = Enter + "walk ShoppingmallEntrance\nwait 2\nwalk \"Shop 1\"\nwait 2\naim Table_0(Clone)\nwait 0.2\nshow GameplayCanvas\n";
 
+        /// <summary>The shop's scene shares the mall's property asset: the upload carries the id the shops request gave (here not "shop1").</summary>
         [Fact]
-        public void J22_TheShopOwnerDecoratesAndTheChangeIsUploaded()
+        public void J11_J22_TheShopOwnerDecoratesAndTheChangeIsUploadedWithTheShopsRequestId()
         {
-            var owner = HostRun.Run(Shop + "click CustomizeFurnitureButton\nwait 0.3\nclick ItemMenu/Content/DecorButton(Clone)#2\nwait 0.5\n");
+            var seed = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "backend-data");
+            var data = Data();
+            foreach (var file in System.IO.Directory.GetFiles(seed, "*", System.IO.SearchOption.AllDirectories))
+            {
+                var to = data + file.Substring(seed.Length);
+                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(to));
+                System.IO.File.WriteAllBytes(to, System.IO.File.ReadAllBytes(file));
+            }
+            var shops = System.IO.Path.Combine(data, "shops.json");
+            System.IO.File.WriteAllText(shops, System.IO.File.ReadAllText(shops).Replace("\"_id\": \"shop1\"", "\"_id\": \"corner7\""));
+            string owner;
+            using (var backend = new Backend.Server(0, data))
+                owner = HostRun.Run(Shop + "click CustomizeFurnitureButton\nwait 0.3\nclick ItemMenu/Content/DecorButton(Clone)#2\nwait 0.5\n", "--api " + backend.Url);
             Assert.Contains("CustomizeFurnitureButton [button]", HostRun.Shown(owner, "show GameplayCanvas"));
-            Assert.Contains("Shop Edit Successfully : {\"success\":true", owner);
+            Assert.Contains("Shop Edit Successfully : {\"success\":true,\"message\":\"Shop updated\",\"shop\":{\"_id\":\"corner7\"", owner);
             Assert.Contains("\\\"ArrayName\\\":\\\"Table\\\",\\\"ArrayIndex\\\":\\\"0\\\",\\\"ItemTypeID\\\":\\\"2\\\",\\\"itemID\\\":\\\"1\\\"", owner);
         }
 

@@ -10,8 +10,6 @@ namespace Host
     {
         /// <summary>The layer PlayerRaycasting looks at (seats and decor).</summary>
         public const int InteractLayer = 8;
-        /// <summary>The shop id (from the shops request) of the property whose scene is "Shop 1".</summary>
-        public const string Shop1Id = "shop1";
         static Transform decorCanvas;
 
         static void DecorUI(GameplayUIManager ui, Transform canvas)
@@ -29,7 +27,7 @@ namespace Host
         /// <summary>As the office, with the shop-edit request on the PropertyManager.</summary>
         static void DecorShop()
         {
-            var edit = DecorScene(ShopProperty()).gameObject.Add<CustomWebRequest>();
+            var edit = DecorScene(ShopProperty(0)).gameObject.Add<CustomWebRequest>();
             edit.RunOnEnable = false;
             edit.Set("POST", true).Set("postURL", Api + "shops/edit").Set("isShopEditData", true);
         }
@@ -108,18 +106,14 @@ namespace Host
             return d;
         }
 
-        static PropertyDataClass officeProperty, shopProperty;
+        static PropertyDataClass officeProperty;
+        static readonly PropertyDataClass[] shopProperties = new PropertyDataClass[2];
         static ItemCategories categories;
         static readonly Dictionary<string, GameObject> decorPrefabs = new Dictionary<string, GameObject>();
 
         static PropertyDataClass OfficeProperty() => officeProperty ? officeProperty : officeProperty = Property("Office");
-        static PropertyDataClass ShopProperty()
-        {
-            if (shopProperty) return shopProperty;
-            shopProperty = Property(Shop1Id);
-            shopProperty.shop._id = Shop1Id;
-            return shopProperty;
-        }
+        /// <summary>The property asset of the mall's shop i ("shop1", ...), shared by the Shoppingmall and the shop's scene; the shops request fills its shop.</summary>
+        static PropertyDataClass ShopProperty(int i) => shopProperties[i] ? shopProperties[i] : shopProperties[i] = Property("shop" + (i + 1));
 
         /// <summary>A property asset (name = id = property name) with the categories, its DecorData and the default item of each group.</summary>
         static PropertyDataClass Property(string name)

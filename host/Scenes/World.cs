@@ -107,8 +107,7 @@ namespace Host
             var blank = new Texture2D(4, 4) { name = "Unpurchased" };
             for (int i = 0; i < 2; i++)
             {
-                datas[i] = ScriptableObject.CreateInstance<PropertyDataClass>();
-                datas[i].name = datas[i].PropertyID = datas[i].PropertyName = "shop" + (i + 1);
+                datas[i] = ShopProperty(i);
                 var entrance = Obj("Shop " + (i + 1), null, new Vector3(-10 + 20 * i, 0, 10)).Tagged("Shop");
                 entrance.Box(new Vector3(3, 3, 2), true);
                 items[i] = entrance.Add<PurchaseablePropertyItem>();
