@@ -33,7 +33,7 @@ namespace Host
 
         /// <summary>A screen-space canvas root.</summary>
         static Transform Canvas(string name = "Canvas") => Kit.UI(name, null).transform;
-    
+
         /// <summary>The cursor images a cursor script holds: blank placeholders named HandCursor and NotAllowedCursor.</summary>
         static T Cursors<T>(T cursor) where T : Component
             => cursor.Set("cursorTexture", new Texture2D(32, 32) { name = "HandCursor" }).Set("NotAllowedCursorTexture", new Texture2D(32, 32) { name = "NotAllowedCursor" });

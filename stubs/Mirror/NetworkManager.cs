@@ -39,6 +39,7 @@ namespace Mirror
             singleton = this;
             // The editor fills this in when the authenticator sits on the manager's object.
             if (authenticator == null) authenticator = GetComponent<NetworkAuthenticator>();
+            // Taking over a running server: its authentication handlers now go to this manager's authenticator.
             if (NetworkServer.active && authenticator != null) NetLoop.Safe(authenticator.OnStartServer);
             DontDestroyOnLoad(gameObject);
             NetworkServer.HookScenes();
