@@ -45,13 +45,12 @@ namespace Host
             var image = go.GetComponent<Image>();
             if (image != null && (image.sprite != null || image.color.a < 1))
                 notes.Add($"image {(image.sprite != null ? image.sprite.name : "none")}" + Alpha(image.color) + (image.enabled ? "" : " off"));
-            if (go.GetComponent<Animator>()?.GetBool("Open") == true) notes.Add("animator Open");
-            var played = go.GetComponent<Animator>()?.PlayedState;
-            if (!string.IsNullOrEmpty(played)) notes.Add($"animator played {played}");
+            var anim = go.GetComponent<Animator>();
+            if (anim?.GetBool("Open") == true) notes.Add("animator Open");
+            if (!string.IsNullOrEmpty(anim?.PlayedState)) notes.Add($"animator played {anim.PlayedState}");
             foreach (var tmp in go.GetComponents<TMPro.TMP_Text>()) notes.Add($"text \"{tmp.text}\"");
             var tex = go.GetComponent<MeshRenderer>()?.sharedMaterial?.mainTexture;
             if (tex != null) notes.Add($"texture {tex.GetType().Name} {tex.width}x{tex.height}");
-            var anim = go.GetComponent<Animator>();
             if (anim != null && anim.GetIKPositionWeight(AvatarIKGoal.RightHand) + anim.GetIKPositionWeight(AvatarIKGoal.LeftHand) > 0)
                 notes.Add($"hands at {anim.GetIKPosition(AvatarIKGoal.RightHand)} {anim.GetIKPosition(AvatarIKGoal.LeftHand)}");
             return notes;
