@@ -88,9 +88,11 @@ public class AvatarManager : MonoBehaviour
         // Overwritten for each entry, so until a choice is made, selectedAvatarObj holds the last
         // entry added.
         selectedAvatarObj = datum;
+        dpIndex = AvatarBtnList.Count;
         // The lambda captures this entry's id, so each button selects its own avatar.
         btn.onClick.AddListener(() => { SelectAvatar(datum._id); });
         AddSelectedImages(btn);
+        DownloadedImages.Add(null);
         AvatarBtnList.Add(btn.gameObject);
         StartCoroutine(DownloadImage(datum, btn));
     }
@@ -119,7 +121,7 @@ public class AvatarManager : MonoBehaviour
         {
             Debug.Log("Successfully downloaded texture : " + textD.text);
 
-            instantiatedBtn.transform.GetChild(0).GetComponent<Image>().sprite = GetPicture(textD.texture);
+            instantiatedBtn.transform.GetChild(0).GetComponent<Image>().sprite = DownloadedImages[instantiatedAvatars.IndexOf(instantiatedBtn)] = GetPicture(textD.texture);
 
             // When the downloaded URL matches the profile's current avatar, that entry is
             // highlighted after SetDpIcon's delay.
@@ -131,7 +133,7 @@ public class AvatarManager : MonoBehaviour
                 PlayerProfile.instance?.INIT_Profile();
             }
         }
-
+        www.Dispose();
     }
 
     private Sprite GetPicture(Texture2D texture)
@@ -139,7 +141,6 @@ public class AvatarManager : MonoBehaviour
         // Takes a fixed 150-by-150 region from the lower-left corner of the texture, pivoted at
         // its centre at 100 pixels per unit.
         Sprite NewSprite = Sprite.Create(texture, new Rect(0, 0, 150, 150), new Vector2(.5f, .5f), 100.0f);
-        DownloadedImages.Add(NewSprite);
         return NewSprite;
     }
 
@@ -195,6 +196,7 @@ public class AvatarManager : MonoBehaviour
             {
                 selectedAvatarObj = avatarsData.data[i];
                 selectedAvatarTexture = DownloadedImages[i];
+                dpIndex = i;
                 // When coming from the menu, the stored index is kept, so the earlier choice stays
                 // highlighted.
                 if (!MyGlobalValues.isCommingFromMenu)

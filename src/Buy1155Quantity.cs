@@ -82,7 +82,7 @@ public class Buy1155Quantity : MonoBehaviour
                 return;
             }
 
-            int sum = int.Parse(inputQuantity.text);
+            long sum = long.Parse(inputQuantity.text);
 
             if(totalNFT_Quantity >= sum && sum > 0)
             {

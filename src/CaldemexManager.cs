@@ -43,6 +43,7 @@ public class CaldemexManager : MonoBehaviour
         if (instance != null)
         {
             Destroy(this.gameObject);
+            return;
         }
         instance = this;
 
@@ -100,9 +101,10 @@ public class CaldemexManager : MonoBehaviour
             freeLookCameraObj.SetActive(false);
         }
 
-        if (defaultPositions[0] == null || defaultPositions.Length == 0)
+        if (defaultPositions.Length == 0 || defaultPositions[0] == null)
         {
             Debug.LogError("Please Asign default Positions to CaldemexManager");
+            return;
         }
 
         int _randomStart = 0;

@@ -269,7 +269,8 @@ public class CharacterCustomizationUI : MonoBehaviour
         UnSelectPantsPanelfun();
         UnSelectShirtsPanelfun();
         UnSelectShoesPanelfun();
-        SelectGenderPanelfun(CaldemexManager.instance.playerBody, true);
+        UnSelectGenderPanelfun();
+        SelectGenderPanelfun(index, true);
         SelectGenderColorPanelfun(CaldemexManager.instance.characterController.player.bodyColor, true);
         SelectHairPanelfun(CaldemexManager.instance.characterController.player.hair, true);
         SelectShirtsPanelfun(CaldemexManager.instance.characterController.player.shirt, true);

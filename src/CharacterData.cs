@@ -24,7 +24,7 @@ public class CharacterData : ScriptableObject
     {
         if (data == null)
         {
-            data = CreateInstance<CharacterData>();
+            data = GameConfiguration.Load();
         }
 
         PlayerID = data.PlayerID;

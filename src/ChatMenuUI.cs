@@ -153,7 +153,7 @@ public class ChatMenuUI : NetworkBehaviour
     {
         for (int i = 0; i < RoomsList.Count; i++)
         {
-            if (RoomsList[i].SenderConn == LeavingClientConn && RoomsList[i].ReceiverConn == LeavingClientConn)
+            if (RoomsList[i].SenderConn == LeavingClientConn || RoomsList[i].ReceiverConn == LeavingClientConn)
             {
                 return i;
             }
@@ -741,15 +741,11 @@ public class ChatMenuUI : NetworkBehaviour
                             GameObject chatBtn = Instantiate(SingChatBtn, ParentofSpawningChatBox.transform).gameObject;
                             chatBtn.transform.SetAsFirstSibling();
 
-                            //Setting Chat Box RectSize
-                            Vector2 sizeOfRect = ParentofSpawningChatBox.GetComponent<RectTransform>().sizeDelta;
-                            sizeOfRect.y = sizeOfRect.y + chatBtn.GetComponent<RectTransform>().rect.height;
-                            ParentofSpawningChatBox.GetComponent<RectTransform>().sizeDelta = sizeOfRect;
-
                             chatBtn.transform.GetChild(0).gameObject.GetComponent<Text>().text = SearchPlayer.text;
                             chatBtn.GetComponent<SingleChatBoxTxt>().Btn_Name = SearchPlayer.text;
                             AllChatButtons.Add(chatBtn);
                             UserFound = true;
+                            break;
                         }
                         else
                         {

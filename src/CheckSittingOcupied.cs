@@ -28,6 +28,7 @@ public class CheckSittingOcupied : NetworkBehaviour
         Debug.Log("HEHEHEHE111111111" + isLocalPlayer);
     }
 
+    [Command]
     public void CmdPlayerSit(bool val)
     {
         isoccupied = val;

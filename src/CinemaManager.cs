@@ -70,17 +70,17 @@ public class CinemaManager : MonoBehaviour
     {
         UnityWebRequest request = UnityWebRequestTexture.GetTexture(MediaUrl);
         yield return request.SendWebRequest();
-        // On a network or HTTP error the same URL is requested again, so the counter does not
-        // advance.
+        // On a network or HTTP error the movie gets no poster, and the counter advances to the next.
         if (request.isNetworkError || request.isHttpError)
         {
-            StartCoroutine(DownloadImage(MediaUrl));
+            Debug.Log(request.error);
+            moviesPosterList.Add(null);
         }
         else
         {
             yield return new WaitForEndOfFrame();
             Texture2D texture = ((DownloadHandlerTexture)request.downloadHandler).texture;
-            Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(texture.width / 2, texture.height / 2));
+            Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 
             moviesPosterList.Add(sprite);
 
@@ -91,15 +91,15 @@ public class CinemaManager : MonoBehaviour
                 moviePosterParent.GetChild(totalMoviesPoster).GetComponent<MeshRenderer>().material.mainTexture = texture;
                 movieSmallPosterParent.GetChild(totalMoviesPoster).GetComponent<MeshRenderer>().material.mainTexture = texture;
             }
-            
-            totalMoviesPoster++;
+        }
+        request.Dispose();
 
-            if(totalMoviesPoster < allMoviesData.movies.Count)
-            {
-                string url = allMoviesData.movies[totalMoviesPoster].posterLocal;
-                StartCoroutine(DownloadImage(url));
-            }
-            
+        totalMoviesPoster++;
+
+        if(totalMoviesPoster < allMoviesData.movies.Count)
+        {
+            string url = allMoviesData.movies[totalMoviesPoster].posterLocal;
+            StartCoroutine(DownloadImage(url));
         }
     }
 }

@@ -14,7 +14,10 @@ public class CreatePlayerInstance : NetworkBehaviour
     private void Awake()
     {
         if (instance)
+        {
             Destroy(gameObject);
+            return;
+        }
 
         instance = this;
     }
@@ -25,8 +28,6 @@ public class CreatePlayerInstance : NetworkBehaviour
     void Start()
     {
         DontDestroyOnLoad(gameObject);
-        OnStartServer();
-
     }
 
     public override void OnStartServer()
@@ -46,6 +47,7 @@ public class CreatePlayerInstance : NetworkBehaviour
         instantiadPlayer = go;
         CmdNetworkSpawnPlayer();
     }
+    [Command]
     public void CmdNetworkSpawnPlayer()
     {
         Debug.Log("Server Command (CmdNetworkSpawnPlayer) Entered.....");

@@ -105,7 +105,8 @@ public class CustomCharacterController : NetworkBehaviour
     public void INIT()
     {
         gameObject.name = "Player_" + player.name;
-        EnableControls();
+        if (hasAuthority)
+            EnableControls();
         rigidbody = GetComponent<Rigidbody>();
         animator = GetComponent<Animator>();
         GetPlayerBody();
@@ -224,7 +225,8 @@ public class CustomCharacterController : NetworkBehaviour
         PlayerWalledAddresFromServer = _player.address;
         INIT();
 
-        CmdUpdateOnServer(_player);
+        if (hasAuthority)
+            CmdUpdateOnServer(_player);
     }
 
     [Command]

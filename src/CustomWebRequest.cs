@@ -201,12 +201,13 @@ public class CustomWebRequest : MonoBehaviour
      }
      public async void GetRequest()
      {
+        string requestURL = getURL;
         if(isPlayerData)
         {
             Debug.Log("Player Account fOUND  : " + GameConfiguration.GetStringValue(GameConfiguration.PlayerAccountKey));
-            getURL += GameConfiguration.GetStringValue(GameConfiguration.PlayerAccountKey);
+            requestURL += GameConfiguration.GetStringValue(GameConfiguration.PlayerAccountKey);
         }
-        var www = UnityWebRequest.Get(getURL);
+        var www = UnityWebRequest.Get(requestURL);
         try
         {
             SetHeaders(www);
@@ -219,6 +220,7 @@ public class CustomWebRequest : MonoBehaviour
             if (www.result != UnityWebRequest.Result.Success)
             {
                  Debug.LogError("Failed: " + www.error);
+                 return;
             }
 
             try

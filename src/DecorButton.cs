@@ -73,6 +73,7 @@ public class DecorButton : MonoBehaviour {
 
 				{
 					gameObject.GetComponent<Outline>().enabled = true;
+					break;
 				}
 				else
 				{

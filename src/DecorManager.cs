@@ -205,6 +205,7 @@ public void DefaultItemPurchaseValue()
 			Texture2D tex = ((DownloadHandlerTexture)request.downloadHandler).texture;
 			SetTexture(tex);
 		}
+		request.Dispose();
 	}
 
 	private void SetTexture(Texture2D texture)

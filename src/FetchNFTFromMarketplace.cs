@@ -158,6 +158,7 @@ public class FetchNFTFromMarketplace : MonoBehaviour
 
             nft_Controller.SetNFTSprite(loadedSprite);
         }
+        request.Dispose();
     }
     IEnumerator DownloadImage(string MediaUrl)
     {
@@ -173,6 +174,7 @@ public class FetchNFTFromMarketplace : MonoBehaviour
 
             Sprite loadedSprite = SpriteFromTexture2D(loadedTexture);
         }
+        request.Dispose();
     }
 
     Sprite SpriteFromTexture2D(Texture2D texture)

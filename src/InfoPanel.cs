@@ -24,6 +24,7 @@ public class InfoPanel : MonoBehaviour
     void OnEnable()
     {
         currInputFieldIndex = 0;
+        CancelInvoke(nameof(ValueEditends));
         InvokeRepeating(nameof(ValueEditends),1f,0.2f);
         validatorToast.GetComponent<Image>().color = new Color(1,1,1,0);
         validatorToast.GetChild(0).GetComponent<Text>().color = new Color(1,1,1,0);

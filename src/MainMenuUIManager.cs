@@ -121,7 +121,6 @@ public class MainMenuUIManager : MonoBehaviour
         yield return new WaitForSeconds(3f);
         generatedName = CaldemexManager.instance?.characterController.name + "_" + Random.Range(0, 100).ToString();
         CaldemexManager.instance?.characterController.GetComponent<PlayerNameInput>().CmdUpdatePlayerName(generatedName);
-        StartCoroutine(UpdateOnlineNameForPlayer());
     }
 
     public void ToottipRandomization(GameObject GameObj)

@@ -65,9 +65,9 @@ public class NFT_Controller : MonoBehaviour
         UnityWebRequest request = UnityWebRequestTexture.GetTexture(MediaUrl);
         yield return request.SendWebRequest();
 
-        // Only a ProtocolError result takes the logging branch, and then the frame's texture and
+        // Any result other than Success takes the logging branch, and then the frame's texture and
         // sprite are left as they were.
-        if (request.result == UnityWebRequest.Result.ProtocolError)
+        if (request.result != UnityWebRequest.Result.Success)
             Debug.Log(request.error);
         else
         {
@@ -77,6 +77,7 @@ public class NFT_Controller : MonoBehaviour
             Sprite _sprite = SpriteFromTexture2D(_texture);
             SetNFTSprite(_sprite);
         }
+        request.Dispose();
     }
 
     Sprite SpriteFromTexture2D(Texture2D texture)

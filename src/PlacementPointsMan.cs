@@ -518,7 +518,7 @@ public class PlacementManager : MonoBehaviour
         {
             if (list[i].ArrayName == arrayname && list[i].ArrayIndex == index)
             {
-                list.RemoveAt(i);
+                list.RemoveAt(i--);
             }
         }
 
@@ -540,7 +540,7 @@ public class PlacementManager : MonoBehaviour
         {
             if (list[i].ArrayName == arrayname && list[i].ArrayIndex == index)
             {
-                list.RemoveAt(i);
+                list.RemoveAt(i--);
             }
         }
 

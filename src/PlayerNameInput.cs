@@ -40,7 +40,8 @@ public class PlayerNameInput : NetworkBehaviour
         connectionToClient.authenticationData = _name;
 
         playerName = _name; // SyncVar
-        ChatMenuUI.localPlayerName = playerName; // Putting Local to have the desired Result..
+        if (isLocalPlayer)
+            ChatMenuUI.localPlayerName = playerName; // Putting Local to have the desired Result..
     }
 
     private static bool IsNameTaken(string name, string ownName)

@@ -258,6 +258,7 @@ public class PlayerProfile : MonoBehaviour
                 avatarBtn.transform.GetChild(0).GetComponent<Image>().sprite = MyGlobalValues.selectedAvatarSp;
             }
         }
+        www.Dispose();
     }
 
     private Sprite GetPicture(Texture2D texture)

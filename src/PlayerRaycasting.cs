@@ -65,7 +65,7 @@ public class PlayerRaycasting : MonoBehaviour
         init = true;
     }
 
-    void FixedUpdate()
+    void Update()
     {
         if (!init || !rayCasterPoint)
         {

@@ -76,6 +76,7 @@ public class PurchaseablePropertyItem : MonoBehaviour
         {
             Debug.LogError(string.Format("{0} Could not parse response {1}", this, err.Message));
         }
+        request.Dispose();
     }
 
     IEnumerator DownloadImage(string MediaUrl)
@@ -98,8 +99,7 @@ public class PurchaseablePropertyItem : MonoBehaviour
             Debug.Log("Successfully downloaded texture : " + textD.text);
             SetTexture(textD.texture);
         }
-
-        
+        www.Dispose();
     }
 
     void SetTexture(Texture2D texture)

@@ -51,10 +51,11 @@ public class SelectedMovieInfo : MonoBehaviour
 
             Texture2D DownloadedTexture = ((DownloadHandlerTexture)request.downloadHandler).texture;
 
-            Sprite tempIcon = Sprite.Create(DownloadedTexture, new Rect(0.0f, 0.0f, DownloadedTexture.width, DownloadedTexture.height), new Vector2(DownloadedTexture.width / 2, DownloadedTexture.height / 2));
+            Sprite tempIcon = Sprite.Create(DownloadedTexture, new Rect(0.0f, 0.0f, DownloadedTexture.width, DownloadedTexture.height), new Vector2(0.5f, 0.5f));
 
             StartCoroutine(SetIcon(tempIcon));
         }
+        request.Dispose();
     }
 
     IEnumerator SetIcon(Sprite icon)

@@ -30,6 +30,7 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) => Loop.invokes.Add(new Loop.PendingInvoke(this, FindMethod(methodName), Time.time + time, -1));
         public void InvokeRepeating(string methodName, float time, float repeatRate)
             => Loop.invokes.Add(new Loop.PendingInvoke(this, FindMethod(methodName), Time.time + time, repeatRate));
+        public void CancelInvoke(string methodName) => Loop.invokes.RemoveAll(i => i.target == this && i.method.Name == methodName);
 
         public static void print(object message) => Debug.Log(message);
 
