@@ -125,6 +125,18 @@ namespace Tests
         }
 
         [Fact]
+        public void APosterThatFailsIsPassedOverAndTheLaterOnesStillLoad()
+        {
+            var output = HostRun.RunWithSeed(World + "wait 1\nshow PosterScreens\nwalk CinemaCounter\nshow MovieSelectPanel\n", "movies.json",
+                movies => movies.Replace("images/poster2.png", "nothing/poster2.png"));
+            Assert.DoesNotContain("EXCEPTION", output);
+            var screens = HostRun.Shown(output, "show PosterScreens");
+            Assert.Contains("texture Texture2D 101x", screens);
+            Assert.Contains("texture Texture2D 104x", screens);
+            Assert.Contains("Name [text \"The Last Lantern\"]", HostRun.Shown(output, "show MovieSelectPanel"));
+        }
+
+        [Fact]
         public void PickingAFilmHighlightsItAndConfirmOpensItsTicketWhileCancelClosesTheList()
         {
             var output = Run($"walk CinemaCounter\nclick {List}MoviePosterButton(Clone)#2\nshow MovieSelectPanel\nclick MovieSelectPanel/ConfirmButton\n"

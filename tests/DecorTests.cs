@@ -167,19 +167,8 @@ namespace Tests
         [Fact]
         public void J11_J22_TheShopOwnerDecoratesAndTheChangeIsUploadedWithTheShopsRequestId()
         {
-            var seed = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "backend-data");
-            var data = Data();
-            foreach (var file in System.IO.Directory.GetFiles(seed, "*", System.IO.SearchOption.AllDirectories))
-            {
-                var to = data + file.Substring(seed.Length);
-                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(to));
-                System.IO.File.WriteAllBytes(to, System.IO.File.ReadAllBytes(file));
-            }
-            var shops = System.IO.Path.Combine(data, "shops.json");
-            System.IO.File.WriteAllText(shops, System.IO.File.ReadAllText(shops).Replace("\"_id\": \"shop1\"", "\"_id\": \"corner7\""));
-            string owner;
-            using (var backend = new Backend.Server(0, data))
-                owner = HostRun.Run(Shop + "click CustomizeFurnitureButton\nwait 0.3\nclick ItemMenu/Content/DecorButton(Clone)#2\nwait 0.5\n", "--api " + backend.Url);
+            var owner = HostRun.RunWithSeed(Shop + "click CustomizeFurnitureButton\nwait 0.3\nclick ItemMenu/Content/DecorButton(Clone)#2\nwait 0.5\n", "shops.json",
+                shops => shops.Replace("\"_id\": \"shop1\"", "\"_id\": \"corner7\""));
             Assert.Contains("CustomizeFurnitureButton [button]", HostRun.Shown(owner, "show GameplayCanvas"));
             Assert.Contains("Shop Edit Successfully : {\"success\":true,\"message\":\"Shop updated\",\"shop\":{\"_id\":\"corner7\"", owner);
             Assert.Contains("\\\"ArrayName\\\":\\\"Table\\\",\\\"ArrayIndex\\\":\\\"0\\\",\\\"ItemTypeID\\\":\\\"2\\\",\\\"itemID\\\":\\\"1\\\"", owner);

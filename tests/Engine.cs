@@ -57,6 +57,22 @@ namespace Tests
             }
         }
 
+        /// <summary>Runs the host against a backend stand-in serving a copy of the seed data with one file changed.</summary>
+        public static string RunWithSeed(string input, string file, Func<string, string> change, string args = "")
+        {
+            var seed = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "backend-data");
+            var data = Path.Combine(Path.GetTempPath(), "seed-" + Guid.NewGuid().ToString("N"));
+            foreach (var from in Directory.GetFiles(seed, "*", SearchOption.AllDirectories))
+            {
+                var to = data + from.Substring(seed.Length);
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(from, to);
+            }
+            File.WriteAllText(Path.Combine(data, file), change(File.ReadAllText(Path.Combine(data, file))));
+            using (var backend = new Backend.Server(0, data))
+                return Run(input, args + " --api " + backend.Url);
+        }
+
         /// <summary>The output of one `show` (the lines after its echo, up to the next input line).</summary>
         public static string Shown(string output, string showLine)
         {

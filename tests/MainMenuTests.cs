@@ -70,12 +70,25 @@ namespace Tests
         }
 
         [Fact]
+        public void AnAvatarWhosePictureFailsLeavesTheLaterOnesChoosable()
+        {
+            var output = HostRun.RunWithSeed(Login + "wait 5\nclick TopBarAvatarButton\nclick AvatarButton\nclick AvatarPanel/Content/AvatarEntry(Clone)#3\nclick DoneButton\nwait 0.5\n",
+                "avatars.json", avatars => avatars.Replace("images/avatar2.png", "nothing/avatar2.png"));
+            Assert.Contains("Error in Downloading image::HTTP/1.1 404", output);
+            Assert.DoesNotContain("EXCEPTION", output);
+            Assert.Matches("avatar => http://[^/]+/images/avatar3.png", output.Substring(output.IndexOf("> click DoneButton")));
+        }
+
+        [Fact]
         public void CustomizationChangesTheBodysPartsAndSaveSendsThemToTheServerAndOtherClients()
         {
             var output = Run("wait 2\npeer join Bobby\nwait 2\nclick CustomizeButton\nshow PlayerHolder\nclick BodySideButton\nclick BodyButton0\nclick ColorButton0\n"
-                + "click HairSideButton\nshow HairPanel\nclick HairButton2\nclick ShirtSideButton\nclick ShirtButton0\nclick PantsSideButton\nclick PantsButton2\n"
+                + "show BodyPanel\nclick HairSideButton\nshow HairPanel\nclick HairButton2\nclick ShirtSideButton\nclick ShirtButton0\nclick PantsSideButton\nclick PantsButton2\n"
                 + "click ShoesSideButton\nclick ShoesButton0\nshow CustomizationStand\nclick SaveButton\nwait 0.5\nshow Player_Talro\nshow PlayerHolder\n");
             Assert.Contains("PlayerHolder\n  Player_Talro\n    MaleBody\n", HostRun.Shown(output, "show PlayerHolder"));
+            var body = HostRun.Shown(output, "show BodyPanel");
+            Assert.Contains("BodyButton0 [button]\n    Text [text \"Female\"]\n    Selected", body);
+            Assert.DoesNotContain("Text [text \"Male\"]\n    Selected", body);
             var hair = HostRun.Shown(output, "show HairPanel");
             Assert.Contains("HairButton0 [button, image FemaleHair0]", hair);
             Assert.Contains("HairButton1 [button, image FemaleHair1]\n    Selected", hair);
@@ -95,7 +108,8 @@ namespace Tests
         [Fact]
         public void OpeningAndSavingWithoutChangesKeepsTheChoicesAndGivesThePlayerBack()
         {
-            var output = Run("wait 4\nclick CustomizeButton\nshow CustomizationPanel\nclick SaveButton\nwait 0.5\nshow PlayerHolder\nshow Player_Talro\n");
+            var output = Run("wait 4\nclick CustomizeButton\nshow CustomizationPanel\nclick SaveButton\nwait 0.5\nshow PlayerHolder\nshow Player_Talro\n"
+                + "wait 7\nclick CustomizeButton\nclick SaveButton\nwait 0.5\n");
             var panel = HostRun.Shown(output, "show CustomizationPanel");
             Assert.Contains("BodyButton1 [button]\n      Text [text \"Male\"]\n      Selected", panel);
             Assert.Contains("ColorButton2 [button]\n      Selected", panel);
@@ -103,6 +117,10 @@ namespace Tests
             Assert.Equal("PlayerHolder\n", HostRun.Shown(output, "show PlayerHolder"));
             Assert.Contains("  MaleBody\n    Hair1\n    Skin [colour RGBA(0.400, 0.250, 0.150, 1.000)]\n    Shirt [material Shirt2]",
                 HostRun.Shown(output, "show Player_Talro"));
+            // the online name is made once, not again on every later save
+            var names = Regex.Matches(output.Substring(output.IndexOf("> click SaveButton")), "name => (.*)\n");
+            Assert.Equal(2, names.Count);
+            Assert.Equal(names[0].Groups[1].Value, names[1].Groups[1].Value);
         }
 
         [Fact]

@@ -123,6 +123,24 @@ namespace Tests
         }
 
         [Fact]
+        public void AFrameWhoseImageCannotBeReachedKeepsNoSpriteWhileTheOthersLoad()
+        {
+            Scene(4, "F1", "F2");
+            var manager = new GameObject("NFTsManager").AddComponent<NFTsManager>();
+            EngineHost.Tick();
+            var nfts = Nfts(2);
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            nfts.nfts[0].image = "http://localhost:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/nft1.png";
+            probe.Stop();
+            manager.AssignNFTS(nfts);
+            EngineHost.Run(0.2f);
+            Assert.DoesNotContain(Lines, l => l.Contains("Exception"));
+            Assert.False(frames[0].GetNFTSprite());
+            Assert.True(frames[1].GetNFTSprite());
+        }
+
+        [Fact]
         public void ShopFramesFillOnePerFrameAndASpareFrameStaysEmpty()
         {
             Scene(7, "F1", "F2", "F3");

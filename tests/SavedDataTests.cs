@@ -24,6 +24,18 @@ namespace Tests
         }
 
         [Fact]
+        public void ANewCharacterDataLoadsWhatAnotherSaved()
+        {
+            var saved = ScriptableObject.CreateInstance<CharacterData>();
+            saved.PlayerName = "Talro";
+            saved.PlayerShoes = 2;
+            saved.SaveData();
+            var loaded = ScriptableObject.CreateInstance<CharacterData>();
+            loaded.LoadData();
+            Assert.Equal(("Talro", 2), (loaded.PlayerName, loaded.PlayerShoes));
+        }
+
+        [Fact]
         public void MissingCharacterFileGivesDefaultsAndAnError()
         {
             var loaded = GameConfiguration.Load();
