@@ -72,6 +72,7 @@ public class CustomCharacterController : NetworkBehaviour
 
     private void OnDestroy()
     {
+        DestroyObject();
     }
 
     [Client]

@@ -77,8 +77,9 @@ public class DradeLorNetworkManager : NetworkManager
 
     private void Update()
     {
-        // Either Enter key runs the same name check and connection attempt as ConnectClient.
-        if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter))
+        // While not connected, either Enter key runs the same name check and connection attempt as
+        // ConnectClient.
+        if ((Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter)) && !NetworkClient.active)
         {
             ConnectClient();
         }
