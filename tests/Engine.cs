@@ -58,7 +58,7 @@ namespace Tests
         }
 
         /// <summary>Runs the host against a backend stand-in serving a copy of the seed data with one file changed.</summary>
-        public static string RunWithSeed(string input, string file, Func<string, string> change, string args = "")
+        public static string RunWithSeed(string input, string file, Func<string, string> change)
         {
             var seed = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "backend-data");
             var data = Path.Combine(Path.GetTempPath(), "seed-" + Guid.NewGuid().ToString("N"));
@@ -70,7 +70,7 @@ namespace Tests
             }
             File.WriteAllText(Path.Combine(data, file), change(File.ReadAllText(Path.Combine(data, file))));
             using (var backend = new Backend.Server(0, data))
-                return Run(input, args + " --api " + backend.Url);
+                return Run(input, "--api " + backend.Url);
         }
 
         /// <summary>The output of one `show` (the lines after its echo, up to the next input line).</summary>
