@@ -140,8 +140,7 @@ public class AvatarManager : MonoBehaviour
     {
         // Takes a fixed 150-by-150 region from the lower-left corner of the texture, pivoted at
         // its centre at 100 pixels per unit.
-        Sprite NewSprite = Sprite.Create(texture, new Rect(0, 0, 150, 150), new Vector2(.5f, .5f), 100.0f);
-        return NewSprite;
+        return Sprite.Create(texture, new Rect(0, 0, 150, 150), new Vector2(.5f, .5f), 100.0f);
     }
 
     void AddSelectedImages(Button button)

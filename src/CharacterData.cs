@@ -44,7 +44,7 @@ public class CharacterData : ScriptableObject
     {
         if (data == null)
         {
-            data = data = CreateInstance<CharacterData>();
+            data = CreateInstance<CharacterData>();
         }
 
         data.PlayerID = PlayerID;

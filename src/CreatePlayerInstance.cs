@@ -66,9 +66,8 @@ public class CreatePlayerInstance : NetworkBehaviour
         {
             if (item != instantiadPlayer)
             {
-                GameObject gg = item;
-                Players.Remove(gg);
-                Destroy(gg);
+                Players.Remove(item);
+                Destroy(item);
             }
         }
     }

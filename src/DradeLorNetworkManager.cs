@@ -157,10 +157,7 @@ public class DradeLorNetworkManager : NetworkManager
 
     public void GetAllPlayers()
     {
-        Players = new CustomCharacterController[0];
-        int len = FindObjectsOfType<CustomCharacterController>().Length;
-        Players = new CustomCharacterController[len];
-        // Players ends up holding this last search result, which is the snapshot that
+        // Players holds this search result, which is the snapshot that
         // UpdateClientCharacter walks.
         Players = FindObjectsOfType<CustomCharacterController>();
         foreach (var p in Players)
@@ -173,13 +170,13 @@ public class DradeLorNetworkManager : NetworkManager
     [Server]
     public void UpdateClientCharacter(Player character)
     {
-         foreach (var player in Players)
+         foreach (var controller in Players)
          {
-             // Casting to object compares references, so only the controller holding this exact
-             // Player instance is updated.
-             if ((object)player.GetComponent<CustomCharacterController>().player == (object)character)
+             // Player has no overloaded ==, so this compares references: only the controller holding
+             // this exact Player instance is updated.
+             if (controller.GetComponent<CustomCharacterController>().player == character)
              {
-                player.SetPlayerBodyOnServer(character);
+                controller.SetPlayerBodyOnServer(character);
              }
          }
     }

@@ -185,9 +185,7 @@ public static class GameConfiguration
         {
             Directory.CreateDirectory(saveDir);
         }
-        PlacementSaveData placementSaveData = new PlacementSaveData();
-
-        placementSaveData = PlacementDecorKeyLoad();
+        PlacementSaveData placementSaveData = PlacementDecorKeyLoad();
 
         placementSaveData.placementsaveitem.Add(placementdata);
 
@@ -282,9 +280,7 @@ public static class GameConfiguration
         {
             Directory.CreateDirectory(saveDir);
         }
-        ShopPlacementSaveData placementSaveData = new ShopPlacementSaveData();
-
-        placementSaveData = ShopPlacementDecorKeyLoad(propertyName);
+        ShopPlacementSaveData placementSaveData = ShopPlacementDecorKeyLoad(propertyName);
 
         placementSaveData.shopPlacementSaveItem.Add(placementdata);
 

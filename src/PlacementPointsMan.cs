@@ -97,8 +97,7 @@ public class PlacementManager : MonoBehaviour
     /// </summary>
     public List<PlacementSavedItem> LoadData()
     {
-        PlacementSaveData saveData = new PlacementSaveData();
-        saveData = GameConfiguration.PlacementDecorKeyLoad();
+        PlacementSaveData saveData = GameConfiguration.PlacementDecorKeyLoad();
         List<PlacementSavedItem> list = new List<PlacementSavedItem>();
         foreach (PlacementSavedItem savedata in saveData.placementsaveitem)
         {
@@ -108,10 +107,9 @@ public class PlacementManager : MonoBehaviour
     }
     public List<ShopPlacementSavedItem> ShopLoadData()
     {
-        ShopPlacementSaveData saveData = new ShopPlacementSaveData();
         // Keyed by currentProppertyData.PropertyName, so Getting_Property_Details must have run
         // first.
-        saveData = GameConfiguration.ShopPlacementDecorKeyLoad(currentProppertyData.PropertyName);
+        ShopPlacementSaveData saveData = GameConfiguration.ShopPlacementDecorKeyLoad(currentProppertyData.PropertyName);
         List<ShopPlacementSavedItem> list = new List<ShopPlacementSavedItem>();
         foreach (ShopPlacementSavedItem savedata in saveData.shopPlacementSaveItem)
         {
@@ -123,7 +121,6 @@ public class PlacementManager : MonoBehaviour
 
     public void Selecting_Office_Property()
     {
-        string value = GameConfiguration.GetStringValue("Property_");
         // PropertyManager is told which property to select here, and Getting_Property_Details
         // reads that selection back, so these two calls must stay in this order.
         PropertyManager.instance.SelectCurrentProperty(GameConfiguration.GetStringValue("Property_"));

@@ -71,10 +71,9 @@ public static class SignatureHandler
 
 
 
-    public static void Execute(string _message)
+    public static void Execute(string message)
     {
         ContainerName = "KeyContainer";
-        string message = _message;
         byte[] signature, hashValue;
 
         signature = SignMessage(message, out hashValue);
