@@ -17,12 +17,12 @@ public class PlayerRendering : NetworkBehaviour
     /// When true, RpcUpdateVideoTexture returns early on this client, so the sender does not reload
     /// its own frame.
     /// </summary>
-    private bool isLocalPlayer;
+    private bool isSender;
     private Texture2D videoTex;
 
     public void PlayerVideoEnabled(Texture2D rendTexture, bool isPlayer)
     {
-        isLocalPlayer = isPlayer;
+        isSender = isPlayer;
         // Raw bytes carry no width or format. Receivers must therefore hold a texture of the same
         // size and format, or LoadRawTextureData will reject the data.
         byte[] data = rendTexture.GetRawTextureData();
@@ -46,7 +46,7 @@ public class PlayerRendering : NetworkBehaviour
     void RpcUpdateVideoTexture(byte[] data, NetworkIdentity target)
     {
         NetworkServer.SendRpcToPeers(nameof(RpcUpdateVideoTexture), data, target);
-        if (isLocalPlayer)
+        if (isSender)
             return;
 
         if (videoTex == null) videoTex = new Texture2D(640, 480);

@@ -16,7 +16,7 @@ using UnityEngine.UI;
 
 public class ScreenSharing : NetworkBehaviour
 {
-    private bool isLocalPlayer;
+    private bool isSender;
     private Texture2D videoTex;
 
     private bool isSharingScreen;
@@ -78,7 +78,7 @@ public class ScreenSharing : NetworkBehaviour
 
     public void PlayerVideoEnabled(Texture2D rendTexture, bool isPlayer)
     {
-        isLocalPlayer = isPlayer;
+        isSender = isPlayer;
         byte[] data = rendTexture.GetRawTextureData();
         CmdVideoTextureUpdate(data);
     }
@@ -102,7 +102,7 @@ public class ScreenSharing : NetworkBehaviour
         NetworkServer.SendRpcToPeers(nameof(RpcUpdateVideoTexture), data, target);
         // Set only on the client that called PlayerVideoEnabled with true, so that client ignores
         // its own frame.
-        if (isLocalPlayer)
+        if (isSender)
             return;
 
         if (videoTex == null) videoTex = new Texture2D(640, 480);
