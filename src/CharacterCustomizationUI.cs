@@ -180,9 +180,9 @@ public class CharacterCustomizationUI : MonoBehaviour
     }
 
 
-    public void SelectGenderPanelfun(int index, bool fun)
+    public void SelectGenderPanelfun(int index, bool selected)
     {
-        SelectGenderPanel[index].SetActive(fun);
+        SelectGenderPanel[index].SetActive(selected);
     }
     public void UnSelectGenderPanelfun()
     {
@@ -192,9 +192,9 @@ public class CharacterCustomizationUI : MonoBehaviour
         }
     }
 
-    public void SelectGenderColorPanelfun(int index, bool fun)
+    public void SelectGenderColorPanelfun(int index, bool selected)
     {
-        SelectGenderColorPanel[index].transform.GetChild(0).gameObject.SetActive(fun);
+        SelectGenderColorPanel[index].transform.GetChild(0).gameObject.SetActive(selected);
     }
     public void UnSelectGenderColorPanelfun()
     {
@@ -204,10 +204,10 @@ public class CharacterCustomizationUI : MonoBehaviour
         }
     }
 
-    public void SelectHairPanelfun(int index, bool fun)
+    public void SelectHairPanelfun(int index, bool selected)
     {
         Debug.Log("value is ::" + index);
-        SelectHairPanel[index].SetActive(fun);
+        SelectHairPanel[index].SetActive(selected);
     }
     public void UnSelectHairPanelfunfun()
     {
@@ -218,9 +218,9 @@ public class CharacterCustomizationUI : MonoBehaviour
     }
 
 
-    public void SelectShirtsPanelfun(int index, bool fun)
+    public void SelectShirtsPanelfun(int index, bool selected)
     {
-        SelectShirtPanel[index].SetActive(fun);
+        SelectShirtPanel[index].SetActive(selected);
     }
     public void UnSelectShirtsPanelfun()
     {
@@ -230,9 +230,9 @@ public class CharacterCustomizationUI : MonoBehaviour
         }
     }
 
-    public void SelectPantsPanelfun(int index, bool fun)
+    public void SelectPantsPanelfun(int index, bool selected)
     {
-        SelectPantsPanel[index].SetActive(fun);
+        SelectPantsPanel[index].SetActive(selected);
     }
     public void UnSelectPantsPanelfun()
     {
@@ -241,9 +241,9 @@ public class CharacterCustomizationUI : MonoBehaviour
             item.SetActive(false);
         }
     }
-    public void SelectShoesPanelfun(int index, bool fun)
+    public void SelectShoesPanelfun(int index, bool selected)
     {
-        SelectShoesPanel[index].SetActive(fun);
+        SelectShoesPanel[index].SetActive(selected);
     }
     public void UnSelectShoesPanelfun()
     {

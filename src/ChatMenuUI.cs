@@ -445,23 +445,23 @@ public class ChatMenuUI : NetworkBehaviour
 
         Debug.LogError("entered here 1");
 
-        SingleChatBoxTxt t = new SingleChatBoxTxt();
-        CustomizeChatBoxManager ss = new CustomizeChatBoxManager();
+        SingleChatBoxTxt senderChatButton = new SingleChatBoxTxt();
+        CustomizeChatBoxManager chatBoxManager = new CustomizeChatBoxManager();
 
         if (ParentofSpawningChatBoxIndividual.transform.childCount > 0)
         {
-            ss = ParentofSpawningChatBoxIndividual.transform.GetChild(0)?.GetComponent<CustomizeChatBoxManager>();
+            chatBoxManager = ParentofSpawningChatBoxIndividual.transform.GetChild(0)?.GetComponent<CustomizeChatBoxManager>();
         }
         else
         {
             GameObject ChatBox = Instantiate(ChatBox_Individual, ParentofSpawningChatBoxIndividual.transform);
             ChatBox.SetActive(false); 
-            ss = ChatBox.GetComponent<CustomizeChatBoxManager>();
+            chatBoxManager = ChatBox.GetComponent<CustomizeChatBoxManager>();
         }
         Debug.LogError("entered here 2");
-        if (ss)
+        if (chatBoxManager)
         {
-            GetIndividual_ChatHistory(ss.TitleofClient.text);
+            GetIndividual_ChatHistory(chatBoxManager.TitleofClient.text);
 
         }
 
@@ -474,17 +474,17 @@ public class ChatMenuUI : NetworkBehaviour
         {
             if (NameOfSender == ParentofSpawningChatBox.transform.GetChild(i).GetComponent<SingleChatBoxTxt>().Btn_Name)
             {
-                t = ParentofSpawningChatBox.transform.GetChild(i).GetComponent<SingleChatBoxTxt>();
+                senderChatButton = ParentofSpawningChatBox.transform.GetChild(i).GetComponent<SingleChatBoxTxt>();
                 ParentofSpawningChatBox.transform.GetChild(i).GetComponent<SingleChatBoxTxt>().ShowNotification(true);
                 Debug.LogError("shhowing notification");
                 ParentofSpawningChatBox.transform.GetChild(i).SetSiblingIndex(0);
                 notificatoionImage.gameObject.SetActive(true);
 
-                if(t.Btn_Name == ss.TitleofClient.text)
+                if(senderChatButton.Btn_Name == chatBoxManager.TitleofClient.text)
                 {
-                    GetIndividual_ChatHistory(ss.TitleofClient.text);
-                    t.ShowNotification(false);
-                    ss.ActivateNewChat();
+                    GetIndividual_ChatHistory(chatBoxManager.TitleofClient.text);
+                    senderChatButton.ShowNotification(false);
+                    chatBoxManager.ActivateNewChat();
                 }
               
                 break;
@@ -657,27 +657,27 @@ public class ChatMenuUI : NetworkBehaviour
         if (ParentofSpawningChatBoxIndividual.transform.GetChild(0)?.GetComponent<CustomizeChatBoxManager>().TitleofClient.text == ReceiverName)
         {
             Debug.Log("Refreshing Chat");
-            CustomizeChatBoxManager r=null;
+            CustomizeChatBoxManager chatBoxManager=null;
 
             if (ParentofSpawningChatBoxIndividual.transform.childCount <= 0) return;
-           r = ParentofSpawningChatBoxIndividual.transform.GetChild(0)?.GetComponent<CustomizeChatBoxManager>();
-            if (r == null)
+           chatBoxManager = ParentofSpawningChatBoxIndividual.transform.GetChild(0)?.GetComponent<CustomizeChatBoxManager>();
+            if (chatBoxManager == null)
             {
                 Debug.LogError("Returning from chat");
                 return;
             }
-            foreach (Transform child in r.ContentofChat.transform)
+            foreach (Transform child in chatBoxManager.ContentofChat.transform)
             {
                 Destroy(child.gameObject);
             }
 
             foreach (string s in ChatHistory)
             {
-                GameObject go = Instantiate(ChatHistoryGO, r.GetComponent<CustomizeChatBoxManager>().ContentofChat.transform);
+                GameObject go = Instantiate(ChatHistoryGO, chatBoxManager.GetComponent<CustomizeChatBoxManager>().ContentofChat.transform);
                 go.transform.SetSiblingIndex(0);
                 go.GetComponent<Text>().text = s;
             }
-            r.ResetPosition();
+            chatBoxManager.ResetPosition();
         }
         else
         {

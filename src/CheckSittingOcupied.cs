@@ -16,12 +16,12 @@ public class CheckSittingOcupied : NetworkBehaviour
             isoccupied = false;
     }
 
-    public void UpdateSit(bool val1,bool val2)
+    public void UpdateSit(bool oldValue,bool newValue)
     {
         if (isLocalPlayer)
         {
             Debug.Log("HEHEHEHE00");
-            UpdatePlayerSeat(val1, val2);
+            UpdatePlayerSeat(oldValue, newValue);
             return;
         }
 

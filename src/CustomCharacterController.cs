@@ -464,18 +464,18 @@ public class CustomCharacterController : NetworkBehaviour
         tpsControl.enabled = val;
     }
 
-    public void EnableDisableScripts(bool Funbool)
+    public void EnableDisableScripts(bool enable)
     {
-        gameObject.GetComponent<UnityStandardAssets.Characters.ThirdPerson.ThirdPersonCharacter>().enabled = Funbool;
-        gameObject.GetComponent<UnityStandardAssets.Characters.ThirdPerson.ThirdPersonUserControl>().enabled = Funbool;
-        gameObject.GetComponent<Rigidbody>().isKinematic = !Funbool;
+        gameObject.GetComponent<UnityStandardAssets.Characters.ThirdPerson.ThirdPersonCharacter>().enabled = enable;
+        gameObject.GetComponent<UnityStandardAssets.Characters.ThirdPerson.ThirdPersonUserControl>().enabled = enable;
+        gameObject.GetComponent<Rigidbody>().isKinematic = !enable;
     }
 
-    public void EnableDisableBody(bool Funbool)
+    public void EnableDisableBody(bool enable)
     {
         foreach (var item in AllCharacterMeshes)
         {
-            item.enabled = Funbool;
+            item.enabled = enable;
         }
     }
 
@@ -512,11 +512,11 @@ public class CustomCharacterController : NetworkBehaviour
         return selectedMovie;
     }
 
-    public void EnableChat(bool Funbol)
+    public void EnableChat(bool enable)
     {
         if (instantiatedChatBox != null)
         {
-            if (!Funbol)
+            if (!enable)
             {
                 instantiatedChatBox.transform.GetChild(0).GetChild(0).localScale = Vector3.zero;
             }

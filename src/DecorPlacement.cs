@@ -9,19 +9,19 @@ public class DecorPlacement : MonoBehaviour
 
     public GameObject                 instantiatedObj;
 
-    public void AssignDecor(DecorItem _p)
+    public void AssignDecor(DecorItem decor)
     {
         Debug.LogError("Write Code for purchasing item here.");
         CleanData();
-        Decor_Creating_AssingPosition(_p);
+        Decor_Creating_AssingPosition(decor);
     }
 
     //assigns the data to decorplacement class
-    public void AssignCategoryDataDecor(ItemCategory[] _p)
+    public void AssignCategoryDataDecor(ItemCategory[] categories)
     {
-        for (int i = 0; i < _p.Length; i++)
+        for (int i = 0; i < categories.Length; i++)
         {
-            itemcategory.Add(_p[i]);
+            itemcategory.Add(categories[i]);
         }
     }
 
@@ -33,15 +33,15 @@ public class DecorPlacement : MonoBehaviour
         }
     }
 
-    void Decor_Creating_AssingPosition(DecorItem _p)
+    void Decor_Creating_AssingPosition(DecorItem decor)
     {   //assigns the selected sub decorobj in placement Obj
-        decordata = _p;
+        decordata = decor;
         instantiatedObj = Instantiate(decordata.sub_objectPrefab, this.transform.position, this.transform.rotation);
         instantiatedObj.GetComponent<DecorPlacement>().decordata = decordata;
 
-        string[] arrayName = decordata.sub_objectPrefab.name.Split(new string[] { "_" }, System.StringSplitOptions.None);
-        Debug.Log("Name of the Array is :" + arrayName[0]);
-        string arrayname = PlacementManager.instance.FindArrayName(arrayName[0]);
+        string[] prefabNameParts = decordata.sub_objectPrefab.name.Split(new string[] { "_" }, System.StringSplitOptions.None);
+        Debug.Log("Name of the Array is :" + prefabNameParts[0]);
+        string arrayname = PlacementManager.instance.FindArrayName(prefabNameParts[0]);
         Debug.Log("transformarray :" +this.transform);
         int index = PlacementManager.instance.FindIndex(this.transform);
         int Itemtypeid = GetItemtypeID(arrayname);

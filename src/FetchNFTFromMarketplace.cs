@@ -36,11 +36,11 @@ public class FetchNFTFromMarketplace : MonoBehaviour
     public void GetAllNFTFrames()
     {
        
-        NFT_Controller[] gets = FindObjectsOfType<NFT_Controller>();
+        NFT_Controller[] frames = FindObjectsOfType<NFT_Controller>();
 
-        for (int i = 0; i < gets.Length; i++)
+        for (int i = 0; i < frames.Length; i++)
         {
-            nfts.Add(gets[i]);
+            nfts.Add(frames[i]);
         }
 
         nfts.Sort((p1, p2) => { return p1.name.CompareTo(p2.name);});

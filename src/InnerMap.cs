@@ -26,22 +26,22 @@ public class InnerMap : MonoBehaviour
 
     public float getMapRadius()
     {
-        Vector3[] v = new Vector3[4];
+        Vector3[] corners = new Vector3[4];
 
-        InnerMapRect.GetLocalCorners(v);
+        InnerMapRect.GetLocalCorners(corners);
 
-        float rc;
+        float radius;
 
         // A 200×100 rect has corner (-100,-50), so the radius is 50.
-        if (Mathf.Abs(v[0].x) < Mathf.Abs(v[0].y))
+        if (Mathf.Abs(corners[0].x) < Mathf.Abs(corners[0].y))
         {
-            rc = Mathf.Abs(v[0].x);
+            radius = Mathf.Abs(corners[0].x);
         }
         else
         {
-            rc = Mathf.Abs(v[0].y);
+            radius = Mathf.Abs(corners[0].y);
         }
 
-        return rc;
+        return radius;
     }
 }

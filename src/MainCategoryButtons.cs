@@ -19,9 +19,9 @@ public class MainCategoryButtons : MonoBehaviour
         MainCategoryBtnFun();
     }
 
-    public void Assign_Category_Decor(ItemCategory _p)
+    public void Assign_Category_Decor(ItemCategory itemCategory)
     {
-        category = _p;
+        category = itemCategory;
     } 
 
     public void Assign_SubId(int Id)

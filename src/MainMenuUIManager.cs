@@ -24,7 +24,7 @@ public class MainMenuUIManager : MonoBehaviour
     private GameObject pleaseWaitText;
     [SerializeField]
     private bool canOpenCustomizationPanel;
-    bool tempVal;
+    bool pendingCanOpenCustomization;
 
     string generatedName;
 
@@ -79,16 +79,16 @@ public class MainMenuUIManager : MonoBehaviour
 
     public void CanShowCustomizationPanel(bool val)
     {
-        tempVal = val;
+        pendingCanOpenCustomization = val;
         Invoke("WaitCall", 2f);
     }
 
     private void WaitCall()
     {
-        canOpenCustomizationPanel = tempVal;
-        pleaseWaitText.gameObject.SetActive(!tempVal);
-        customizationBtn.interactable = tempVal;
-        enterWorldBtn.interactable = tempVal;
+        canOpenCustomizationPanel = pendingCanOpenCustomization;
+        pleaseWaitText.gameObject.SetActive(!pendingCanOpenCustomization);
+        customizationBtn.interactable = pendingCanOpenCustomization;
+        enterWorldBtn.interactable = pendingCanOpenCustomization;
     }
 
     public void ShowCustomizationPanel(bool val)

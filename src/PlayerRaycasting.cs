@@ -128,9 +128,7 @@ public class PlayerRaycasting : MonoBehaviour
                     ServerSpawnMan.instance.CmdCheckSittingPositionOccupiedorNot(ValueforSit, CounterForDouble, hit.collider.tag, RaycastedSceneID_Item);
                     Debug.Log("issittingbol " + issittingbol);
 
-                    bool varforissitting = issittingbol;
-
-                    EnableDisableButtons(true, varforissitting, hit.collider.gameObject);
+                    EnableDisableButtons(true, issittingbol, hit.collider.gameObject);
 
                     if (Input.GetKeyDown(KeyCode.I))
                     {
@@ -196,8 +194,8 @@ public class PlayerRaycasting : MonoBehaviour
     }
     #region CROSSHAIR ACTIVATION
 
-    public void EnableDisableCrosshair(bool funbol) {
-        uiCrosshair.gameObject.SetActive(funbol);
+    public void EnableDisableCrosshair(bool enable) {
+        uiCrosshair.gameObject.SetActive(enable);
     }
 
     #endregion CROSSHAIR ACTIVATION
@@ -247,9 +245,9 @@ public class PlayerRaycasting : MonoBehaviour
         Debug.Log("Working This");
     }
 
-    public void EnableDisableButtons(bool funbolforcustomization, bool forsitting, GameObject obj) {
+    public void EnableDisableButtons(bool forcustomization, bool forsitting, GameObject obj) {
         if (SceneManager.GetActiveScene().name != "Cinema" && raycastObj != null && raycastObj.transform.GetComponent<GetSubItemIndex>().isShopOwnerDecoring) {
-            ButtonsCustomization.SetActive(funbolforcustomization);
+            ButtonsCustomization.SetActive(forcustomization);
             if (obj != null && obj.name == "Bench")
             {
                 ButtonsCustomization.SetActive(false);
@@ -259,13 +257,13 @@ public class PlayerRaycasting : MonoBehaviour
         ButtonsSitting.SetActive(forsitting);
     }
 
-    public void EnableDisableExitSittingButton(bool funbol) {
-        ExitSittings.SetActive(funbol);
+    public void EnableDisableExitSittingButton(bool enable) {
+        ExitSittings.SetActive(enable);
     }
 
-    public void EnableDisableButtonsCustomizationonly(bool funbol) {
-        ButtonsCustomization.SetActive(funbol);
-        ButtonsSitting.SetActive(!funbol);
+    public void EnableDisableButtonsCustomizationonly(bool enable) {
+        ButtonsCustomization.SetActive(enable);
+        ButtonsSitting.SetActive(!enable);
     }
 
     #endregion SITTING BUTTON

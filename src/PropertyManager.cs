@@ -88,8 +88,8 @@ public class PropertyManager : MonoBehaviour
 
     public void Adding_Property_TransformPositions(Transform pos)
     {
-        Vector3 positi = new Vector3(pos.position.x, pos.position.y, pos.position.z);
-        currentProppertyData.Purchasedfurniture_on_Positions.Add(positi);
+        Vector3 position = new Vector3(pos.position.x, pos.position.y, pos.position.z);
+        currentProppertyData.Purchasedfurniture_on_Positions.Add(position);
     }
 
     public void PropertyPurchase()

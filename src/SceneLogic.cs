@@ -25,8 +25,8 @@ public class SceneLogic : MonoBehaviour
 
     public void Remove_Scene_Name_FromStack()
     {
-        int _temp = SceneNames.Count - 1;
-        SceneNames.RemoveAt(_temp);
+        int lastIndex = SceneNames.Count - 1;
+        SceneNames.RemoveAt(lastIndex);
     }
 
     public void Load_Scene_Call()
@@ -43,8 +43,8 @@ public class SceneLogic : MonoBehaviour
 
     public void Load_Scene()
     {
-        int _Temp = SceneNames.Count - 1;
-        SceneManager.LoadSceneAsync("" + SceneNames[_Temp]);
+        int lastIndex = SceneNames.Count - 1;
+        SceneManager.LoadSceneAsync("" + SceneNames[lastIndex]);
     }
 
     public void UnLoad_Scene_Call()
@@ -73,9 +73,9 @@ public class SceneLogic : MonoBehaviour
 
     public void UnloadScene()
     {
-        int _Temp = SceneNames.Count - 1;
-        int _TempSecond = SceneNames.Count - 2;
-        SceneNames.RemoveAt(_Temp);
-        SceneManager.LoadSceneAsync("" + SceneNames[_TempSecond]);
+        int lastIndex = SceneNames.Count - 1;
+        int previousIndex = SceneNames.Count - 2;
+        SceneNames.RemoveAt(lastIndex);
+        SceneManager.LoadSceneAsync("" + SceneNames[previousIndex]);
     }
 }

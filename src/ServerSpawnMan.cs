@@ -120,16 +120,16 @@ public class ServerSpawnMan : NetworkBehaviour
     }
 
     [TargetRpc] // This Rpc Can be Only Called From Server and Executed on Target Client
-    public void SetValueOnClient(NetworkConnection sender, int ValueForSitting, int Bool_TruFal)
+    public void SetValueOnClient(NetworkConnection sender, int ValueForSitting, int canSit)
     {
-        if (NetworkServer.SendRpcToPeer(sender, nameof(SetValueOnClient), ValueForSitting, Bool_TruFal)) return;
+        if (NetworkServer.SendRpcToPeer(sender, nameof(SetValueOnClient), ValueForSitting, canSit)) return;
         if (sender.connectionId != NetworkConnection.LocalConnectionId) return;
-        if (Bool_TruFal == 1)
+        if (canSit == 1)
         {
             PlayerRaycasting.instance.issittingbol = true;
             PlayerRaycasting.instance.ValueforSit = ValueForSitting;
         }
-        if (Bool_TruFal == 0)
+        if (canSit == 0)
         {
             PlayerRaycasting.instance.issittingbol = false;
             PlayerRaycasting.instance.ValueforSit = ValueForSitting;

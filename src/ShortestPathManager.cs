@@ -174,13 +174,13 @@ public class ShortestPathManager : MonoBehaviour
         StartCoroutine(waitforAnimtime());
     }
 
-    public void CutSceneSettings(bool cutscenefunbool)
+    public void CutSceneSettings(bool isArrival)
     {
-        GameplayUIManager.instance?.minimapController?.SetActive(cutscenefunbool);
-        EnableDisableScripts(cutscenefunbool);
+        GameplayUIManager.instance?.minimapController?.SetActive(isArrival);
+        EnableDisableScripts(isArrival);
         // false is the flight phase, where the player goes under ChildofTunnel and is centred at
         // its local origin; true is the arrival, where the player is unparented and teleported.
-        if (!cutscenefunbool)
+        if (!isArrival)
         {
             ChangeparentofPlayer(shortPathRefernce.ChildofTunnel);
             Positionandrotation(shortPathRefernce.CenteredVector3, Quaternion.identity);
@@ -191,23 +191,23 @@ public class ShortestPathManager : MonoBehaviour
             LocationChange();
         }
         Debug.Log("Sssss" + shortPathRefernce.Tunnel);
-        Debug.Log("Sssss" + cutscenefunbool);
-        shortPathRefernce.Tunnel.SetActive(!cutscenefunbool);
-        AnimationFly(!cutscenefunbool);
+        Debug.Log("Sssss" + isArrival);
+        shortPathRefernce.Tunnel.SetActive(!isArrival);
+        AnimationFly(!isArrival);
     }
 
-    public void EnableDisableScripts(bool Funbool)
+    public void EnableDisableScripts(bool enable)
     {
         // The back button is toggled before the null check, so it changes even when there is no
         // character.
-        shortPathRefernce.backBtn.SetActive(Funbool);
+        shortPathRefernce.backBtn.SetActive(enable);
 
         if (!characterController) return;
-        characterController.GetComponent<ThirdPersonCharacter>().enabled = Funbool;
-        characterController.GetComponent<ThirdPersonUserControl>().enabled = Funbool;
-        GameplayUIManager.instance?.minimapController?.SetActive(Funbool);
+        characterController.GetComponent<ThirdPersonCharacter>().enabled = enable;
+        characterController.GetComponent<ThirdPersonUserControl>().enabled = enable;
+        GameplayUIManager.instance?.minimapController?.SetActive(enable);
         // Physics is off while the tunnel carries the player and back on once control returns.
-        characterController.GetComponent<Rigidbody>().isKinematic = !Funbool;
+        characterController.GetComponent<Rigidbody>().isKinematic = !enable;
     }
     public void ChangeparentofPlayer(GameObject Parent)
     {

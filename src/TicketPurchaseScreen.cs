@@ -165,20 +165,20 @@ public class TicketPurchaseScreen : MonoBehaviour
     {
         // Dates keep dictionary order, and the first is preselected. This needs at least one slot
         // and at least as many option children as dates.
-        List<string> x = new List<string>(slotsDateTimeDict.Keys);
-        dateDropDown.GetChild(0).GetComponent<Text>().text = x[0];
+        List<string> dates = new List<string>(slotsDateTimeDict.Keys);
+        dateDropDown.GetChild(0).GetComponent<Text>().text = dates[0];
         Transform parent=dateDropDown.GetChild(2);
         for(int i=0;i<parent.childCount;i++)
         {
             parent.GetChild(i).gameObject.SetActive(false);
         }
-        for(int i=0;i<x.Count;i++)
+        for(int i=0;i<dates.Count;i++)
         {
-            parent.GetChild(i).GetChild(0).GetComponent<Text>().text=x[i];
+            parent.GetChild(i).GetChild(0).GetComponent<Text>().text=dates[i];
             parent.GetChild(i).gameObject.SetActive(true);
         }
 
-        CreateTimeSlots(x[0]);
+        CreateTimeSlots(dates[0]);
         
     }
 
@@ -201,9 +201,9 @@ public class TicketPurchaseScreen : MonoBehaviour
             string[] time= time_ticketsAvailable[0].Split(new[]{'.'});
             Transform slot=timeSlotsParent.GetChild(i);
             slot.gameObject.SetActive(true);
-            string[] fi= time[0].Split(new[]{':'});
+            string[] timeParts= time[0].Split(new[]{':'});
             // Shows only hours and minutes, e.g. "18:30:00.000" becomes "18:30".
-            slot.GetChild(0).GetComponent<Text>().text= fi[0] +":"+fi[1];
+            slot.GetChild(0).GetComponent<Text>().text= timeParts[0] +":"+timeParts[1];
 
        }
        // A new date always starts with its first slot highlighted.
@@ -257,15 +257,14 @@ public class TicketPurchaseScreen : MonoBehaviour
     }
     public void SelectedDate()
     {
-        var fi = EventSystem.current.currentSelectedGameObject.transform;
-       int x= fi.GetSiblingIndex();
+        var option = EventSystem.current.currentSelectedGameObject.transform;
        // The option's label text is used as the dictionary key for CreateTimeSlots.
-       string d = fi.GetChild(0).GetComponent<Text>().text;
+       string date = option.GetChild(0).GetComponent<Text>().text;
 
-        dateDropDown.GetChild(0).GetComponent<Text>().text = d;
+        dateDropDown.GetChild(0).GetComponent<Text>().text = date;
         dateDropDown.GetChild(2).gameObject.SetActive(false);
         isDropDownOpen=false;
-        CreateTimeSlots(d);
+        CreateTimeSlots(date);
 
     }
 
@@ -392,9 +391,9 @@ public class TicketPurchaseScreen : MonoBehaviour
 
     void AllignCancelToCenter()
     {
-            var a = cancelBtn.GetComponent<RectTransform>();
+            var cancelRect = cancelBtn.GetComponent<RectTransform>();
 
             // Fixed local position, restored in OnDisable.
-            a.localPosition=new Vector2(0,-250);
+            cancelRect.localPosition=new Vector2(0,-250);
     }
 }

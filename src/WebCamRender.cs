@@ -10,7 +10,7 @@ using UnityEngine;
 
 public class WebCamRender : MonoBehaviour
 {
-    Texture temptex;
+    Texture originalTexture;
     /// <summary>
     /// Static, so all instances share one camera texture, created once and reused.
     /// </summary>
@@ -22,7 +22,7 @@ public class WebCamRender : MonoBehaviour
     private void OnEnable()
     {
         isVideoRendering = true;
-        temptex = GetComponent<MeshRenderer>().material.mainTexture;
+        originalTexture = GetComponent<MeshRenderer>().material.mainTexture;
         if (backCam == null)
         {
             backCam = new WebCamTexture();
@@ -64,7 +64,7 @@ public class WebCamRender : MonoBehaviour
     private void OnDisable()
     {
         backCam.Stop();
-        GetComponent<MeshRenderer>().material.mainTexture = temptex;
+        GetComponent<MeshRenderer>().material.mainTexture = originalTexture;
         if (backCam == null)
         {
             backCam = new WebCamTexture();
