@@ -191,7 +191,7 @@ public class CustomCharacterController : NetworkBehaviour
                 if (canSendtoServer)
                 {
                     canSendtoServer = false;
-                    CmdDoStuff(JsonUtility.ToJson(player));
+                    CmdSyncPlayerData(JsonUtility.ToJson(player));
                 }
 
             }
@@ -210,17 +210,17 @@ public class CustomCharacterController : NetworkBehaviour
     }
 
     [Command]
-    public void CmdDoStuff(string _value)
+    public void CmdSyncPlayerData(string playerJson)
     {
-        RpcDoStuff(_value);
+        RpcSyncPlayerData(playerJson);
     }
 
     [ClientRpc]
-    public void RpcDoStuff(string _value)
+    public void RpcSyncPlayerData(string playerJson)
     {
-        NetworkServer.SendRpcToPeers(nameof(RpcDoStuff), _value);
+        NetworkServer.SendRpcToPeers(nameof(RpcSyncPlayerData), playerJson);
         Player _player = new Player();
-        JsonUtility.FromJsonOverwrite(_value, _player);
+        JsonUtility.FromJsonOverwrite(playerJson, _player);
         player = _player;
 
         PlayerWalledAddresFromServer = _player.address;

@@ -106,7 +106,7 @@ public class MainMenuUIManager : MonoBehaviour
             string playerDetails = JsonUtility.ToJson(characterData);
             Debug.Log("Saving Character settings => " + playerDetails);
             PlayerProfile.instance?.CreateProfile(characterData.body, characterData.bodyColor, characterData.hair, characterData.shirt, characterData.pant, characterData.shoes);
-            CaldemexManager.instance?.characterController.CmdDoStuff(playerDetails);
+            CaldemexManager.instance?.characterController.CmdSyncPlayerData(playerDetails);
             ShowWaitText();
         }
     }

@@ -93,7 +93,7 @@ namespace Tests
             Assert.Contains("HairButton0 [button, image FemaleHair0]", hair);
             Assert.Contains("HairButton1 [button, image FemaleHair1]\n    Selected", hair);
             Assert.Equal("0,0,2,0,2,0", Choices(output, "Saving Character settings"));
-            Assert.Equal("0,0,2,0,2,0", Choices(output, "[peer Bobby] <- RpcDoStuff("));
+            Assert.Equal("0,0,2,0,2,0", Choices(output, "[peer Bobby] <- RpcSyncPlayerData("));
             Assert.Contains("  FemaleBody\n    Hair2\n    Skin [colour RGBA(0.900, 0.750, 0.600, 1.000)]\n    Shirt [material Shirt0]\n    Pants [material Pants2]\n    Shoes [material Shoes0]",
                 HostRun.Shown(output, "show Player_Talro"));
             Assert.Equal("PlayerHolder\n", output.Substring(output.LastIndexOf("> show PlayerHolder\n") + 20));
