@@ -1,4 +1,4 @@
-// J13–J15: public chat, private chat and search, with the local player and peers; the server-side
+// Public chat, private chat and search, with the local player and peers; the server-side
 // rules they rest on (connection names, rooms in both directions, history, leaving).
 using System.Linq;
 using System.Text.RegularExpressions;

@@ -1,4 +1,4 @@
-// J16–J19: films, choosing a film, buying a ticket, watching; and the rules of the cinema panels.
+// Films, choosing a film, buying a ticket, watching; and the rules of the cinema panels.
 using System;
 using System.Collections.Generic;
 using System.IO;

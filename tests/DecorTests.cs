@@ -1,4 +1,4 @@
-// J20–J23: seats, decor and buying decor; the rules they rest on, in process on a small office.
+// Seats, decor and buying decor; the rules they rest on, in process on a small office.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

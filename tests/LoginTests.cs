@@ -1,4 +1,4 @@
-// J1–J3: logging in with a name, refused and departed players, the wallet sign-in and the main menu.
+// Logging in with a name, refused and departed players, the wallet sign-in and the main menu.
 using Xunit;
 
 namespace Tests

@@ -1,4 +1,4 @@
-// J4–J7: the main menu's profile, avatars, character customization and ERC1155 balance.
+// The main menu's profile, avatars, character customization and ERC1155 balance.
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;

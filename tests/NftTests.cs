@@ -1,4 +1,4 @@
-// J25–J27: NFT frames, details, ERC1155 quantity and buyer form.
+// NFT frames, details, ERC1155 quantity and buyer form.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;

@@ -1,4 +1,4 @@
-// J24: saved data under the persistent data folder.
+// Saved data under the persistent data folder.
 using System.IO;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// J28–J29: webcam and screen sharing, frames reaching peers; the share toggle's branches, frames skipped by their sender.
+// Webcam and screen sharing, frames reaching peers; the share toggle's branches, frames skipped by their sender.
 using System.Reflection;
 using Mirror;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// J30: signing and verifying a message, random keys; hand IK.
+// Signing and verifying a message, random keys; hand IK.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// J8–J12: entering the world, buildings and the way back, fast travel, properties and shops, small world pieces.
+// Entering the world, buildings and the way back, fast travel, properties and shops, small world pieces.
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;

@@ -1,4 +1,4 @@
-// The parts of the cinema (J16–J19): its panels on the gameplay canvas, its parts of Environment, and the Cinema scene.
+// The parts of the cinema: its panels on the gameplay canvas, its parts of Environment, and the Cinema scene.
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStandardAssets.Utility;

@@ -1,4 +1,4 @@
-// The parts of seats, decor and properties (J20–J23): their panels, the Office and Shop 1 decor, and the cinema seats.
+// The parts of seats, decor and properties: their panels, the Office and Shop 1 decor, and the cinema seats.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

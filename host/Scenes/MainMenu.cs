@@ -1,4 +1,4 @@
-// The MainMenu scene (J3–J7): the account, the profile and its requests, avatars, the character
+// The MainMenu scene: the account, the profile and its requests, avatars, the character
 // customization with its stand, and the ERC1155 balance; built in code as its editor scene would hold it.
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The parts of the NFTs (J25–J27): their panels and the frames of Shoppingmall and Shop 1.
+// The parts of the NFTs: their panels and the frames of Shoppingmall and Shop 1.
 using UnityEngine;
 using UnityEngine.UI;
 using static Host.Kit;

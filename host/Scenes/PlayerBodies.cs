@@ -1,4 +1,4 @@
-// The player's bodies for customization (J4–J6): two bodies with their customization parts.
+// The player's bodies for customization: two bodies with their customization parts.
 using UnityEngine;
 using static Host.Kit;
 

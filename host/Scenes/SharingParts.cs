@@ -1,5 +1,5 @@
-// The parts of webcam and screen sharing (J28–J29): their buttons and the player's webcam screen;
-// and a body with hand IK (J30).
+// The parts of webcam and screen sharing: their buttons and the player's webcam screen;
+// and a body with hand IK.
 using Mirror;
 using UnityEngine;
 using static Host.Kit;
