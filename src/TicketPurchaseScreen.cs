@@ -108,31 +108,31 @@ public class TicketPurchaseScreen : MonoBehaviour
         string end=movieSlots[0].endTime;
         // Keeps the time after 'T', drops fractional seconds after '.', and splits it into hours,
         // minutes and seconds.
-        string[] a1= start.Split(new[]{'T'})[1].Split(new[]{'.'})[0].Split(new[]{':'});
-        string[] a2= end.Split(new[]{'T'})[1].Split(new[]{'.'})[0].Split(new[]{':'});
-        int h = int.Parse(a2[0]) - int.Parse(a1[0]);
-        int m= int.Parse(a2[1])-int.Parse(a1[1]);
+        string[] startParts= start.Split(new[]{'T'})[1].Split(new[]{'.'})[0].Split(new[]{':'});
+        string[] endParts= end.Split(new[]{'T'})[1].Split(new[]{'.'})[0].Split(new[]{':'});
+        int h = int.Parse(endParts[0]) - int.Parse(startParts[0]);
+        int m= int.Parse(endParts[1])-int.Parse(startParts[1]);
         
-        string d;
+        string duration;
         // Negative minutes borrow an hour. Start 18:45, end 20:30 gives h=2, m=-15, then 1 hour
         // 45, shown as "01:45". Start 18:00, end 19:05 gives "01:05".
         if(m>=0)
         {
             if(m<10)
-            d= "0"+h.ToString()+":0"+m.ToString();
+            duration= "0"+h.ToString()+":0"+m.ToString();
             else
-            d= "0"+h.ToString()+":"+m.ToString();
+            duration= "0"+h.ToString()+":"+m.ToString();
         }
         else 
         {
             int m2=60-Mathf.Abs(m);
             int h2=h-1;
             if(m2<10)
-            d= "0"+h2.ToString()+":0"+m2.ToString();
+            duration= "0"+h2.ToString()+":0"+m2.ToString();
             else
-            d= "0"+h2.ToString()+":"+m2.ToString();
+            duration= "0"+h2.ToString()+":"+m2.ToString();
         } 
-        ticket.GetChild(4).GetChild(0).GetComponent<Text>().text=d;
+        ticket.GetChild(4).GetChild(0).GetComponent<Text>().text=duration;
 
         CreateDateDictionary();
 
