@@ -138,7 +138,7 @@ namespace Tests
         static string Data() => System.IO.Path.Combine(System.IO.Path.GetTempPath(), "decor-test-" + System.Guid.NewGuid().ToString("N"));
 
         [Fact]
-        public void J20_AFreeSeatIsTakenAndLeftWhileOnesHeldByPeersAreNot()
+        public void AFreeSeatIsTakenAndLeftWhileOnesHeldByPeersAreNot()
         {
             var output = HostRun.Run("peer join Bobby\npeer join Cara\n" + Office + "peer Bobby sit 10\naim 10\nwait 0.2\nshow GameplayCanvas\n"
                 + "peer Cara sit 20_0\naim 20_0\nwait 0.2\nclick SitButton\nshow GameplayCanvas\nclick ExitSitButton\nwait 0.2\nshow CustomizeFurnitureButton\n");
@@ -148,7 +148,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J21_J22_ChoosingAnotherItemReplacesItAndIsRestoredOnComingBack()
+        public void ChoosingAnotherItemReplacesItAndIsRestoredOnComingBack()
         {
             var data = Data();
             var output = HostRun.Run(Office + Sofa + "show ItemMenu\nclick ItemMenu/Content/DecorButton(Clone)#2\nwait 0.2\nshow Sofa_1(Clone)\n"
@@ -165,7 +165,7 @@ namespace Tests
 
         /// <summary>The shop's scene shares the mall's property asset: the upload carries the id the shops request gave (here not "shop1").</summary>
         [Fact]
-        public void J11_J22_TheShopOwnerDecoratesAndTheChangeIsUploadedWithTheShopsRequestId()
+        public void TheShopOwnerDecoratesAndTheChangeIsUploadedWithTheShopsRequestId()
         {
             var owner = HostRun.RunWithSeed(Shop + "click CustomizeFurnitureButton\nwait 0.3\nclick ItemMenu/Content/DecorButton(Clone)#2\nwait 0.5\n", "shops.json",
                 shops => shops.Replace("\"_id\": \"shop1\"", "\"_id\": \"corner7\""));
@@ -175,14 +175,14 @@ namespace Tests
         }
 
         [Fact]
-        public void J22_AVisitorToTheShopGetsNoCustomizeButton()
+        public void AVisitorToTheShopGetsNoCustomizeButton()
         {
             var visitor = HostRun.Run(Shop, "--account 0x2222222222222222222222222222222222222222");
             Assert.DoesNotContain("CustomizeFurnitureButton", HostRun.Shown(visitor, "show GameplayCanvas"));
         }
 
         [Fact]
-        public void J23_J24_BuyingTakesThePriceOnlyWhenTheCoinsSufficeAndSavesThePurchase()
+        public void BuyingTakesThePriceOnlyWhenTheCoinsSufficeAndSavesThePurchase()
         {
             var data = Data();
             const string buy2 = "click ItemMenu/Content/DecorButton(Clone)#2/Lock/BuyButton\n", buy3 = "click ItemMenu/Content/DecorButton(Clone)#3/Lock/BuyButton\n";

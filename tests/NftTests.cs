@@ -25,7 +25,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J25_FramesGetTheirNftsInOrderInTheMallAndTheOwnersInTheShop()
+        public void FramesGetTheirNftsInOrderInTheMallAndTheOwnersInTheShop()
         {
             var output = Run(Enter + Look("NFTFrame3") + "show NFTPanel/Name\nclick NFTPanel/CancelButton\nwalk \"Shop 1\"\nwait 3\n"
                 + Look("NFTFrame2") + "show NFTPanel\n");
@@ -35,7 +35,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J26_ThePanelShowsTheDetailsAndTheBuyButtonSuitsTheOwner()
+        public void ThePanelShowsTheDetailsAndTheBuyButtonSuitsTheOwner()
         {
             var output = Run(Enter + Look("NFTFrame1") + "show NFTPanel\n" + Look("NFTFrame2")
                 + "click NFTPanel/BuyButton\nshow NFTPanel/OwnerToast\n" + Look("NFTFrame3") + "click NFTPanel/BuyButton\nshow Buy1155Panel\n");
@@ -48,7 +48,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J27_TheQuantityIsCheckedAndTheBuyerFormWaitsForGoodFields()
+        public void TheQuantityIsCheckedAndTheBuyerFormWaitsForGoodFields()
         {
             string Submit(string n) => $"type QuantityField {n}\nclick Buy1155Panel/SubmitButton\nshow Buy1155Panel/QuantityToast\n";
             var output = Run(Enter.Replace("Talro", "Bobby") + "walk \"Shop 1\"\nwait 3\n" + Look("NFTFrame2") + "click NFTPanel/BuyButton\n"
